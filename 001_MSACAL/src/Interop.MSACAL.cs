@@ -95,6 +95,34 @@ namespace MSACAL
 		void NewYear();
 	}
 	/// <summary>
+	/// The coclass interface: callers write "new Calendar()" and get a CalendarClass.
+	/// </summary>
+	[ComImport]
+	[Guid("8E27C92C-1264-101C-8A2F-040224009C02")]
+	[CoClass(typeof(CalendarClass))]
+	public interface Calendar : ICalendar, DCalendarEvents_Event
+	{
+	}
+	/// <summary>
+	/// The managed face of DCalendarEvents: the runtime joins a handler added here to the
+	/// control's connection point through DCalendarEvents_EventProvider.
+	/// </summary>
+	[ComEventInterface(typeof(DCalendarEvents), typeof(DCalendarEvents_EventProvider))]
+	[TypeLibType((short)16)]
+	[ComVisible(false)]
+	public interface DCalendarEvents_Event
+	{
+		event DCalendarEvents_ClickEventHandler Click;
+		event DCalendarEvents_DblClickEventHandler DblClick;
+		event DCalendarEvents_KeyDownEventHandler KeyDown;
+		event DCalendarEvents_KeyPressEventHandler KeyPress;
+		event DCalendarEvents_KeyUpEventHandler KeyUp;
+		event DCalendarEvents_BeforeUpdateEventHandler BeforeUpdate;
+		event DCalendarEvents_AfterUpdateEventHandler AfterUpdate;
+		event DCalendarEvents_NewMonthEventHandler NewMonth;
+		event DCalendarEvents_NewYearEventHandler NewYear;
+	}
+	/// <summary>
 	/// The source-interface list is null-separated and ends with a double null; it names
 	/// DCalendarEvents as the event interface.
 	/// </summary>
@@ -143,6 +171,15 @@ namespace MSACAL
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(-552)]
 		public virtual extern void AboutBox();
+		public virtual extern event DCalendarEvents_ClickEventHandler Click;
+		public virtual extern event DCalendarEvents_DblClickEventHandler DblClick;
+		public virtual extern event DCalendarEvents_KeyDownEventHandler KeyDown;
+		public virtual extern event DCalendarEvents_KeyPressEventHandler KeyPress;
+		public virtual extern event DCalendarEvents_KeyUpEventHandler KeyUp;
+		public virtual extern event DCalendarEvents_BeforeUpdateEventHandler BeforeUpdate;
+		public virtual extern event DCalendarEvents_AfterUpdateEventHandler AfterUpdate;
+		public virtual extern event DCalendarEvents_NewMonthEventHandler NewMonth;
+		public virtual extern event DCalendarEvents_NewYearEventHandler NewYear;
 	}
 	/// <summary>
 	/// Gets no class interface; the control reaches it only through DCalendarEvents.
@@ -267,31 +304,22 @@ namespace MSACAL
 	/// Not COM-visible; these delegate types exist only on the managed side of the sink.
 	/// </summary>
 	[ComVisible(false)]
-	[TypeLibType((short)16)]
 	public delegate void DCalendarEvents_NewYearEventHandler();
 	[ComVisible(false)]
-	[TypeLibType((short)16)]
 	public delegate void DCalendarEvents_NewMonthEventHandler();
-	[TypeLibType((short)16)]
 	[ComVisible(false)]
 	public delegate void DCalendarEvents_AfterUpdateEventHandler();
 	[ComVisible(false)]
-	[TypeLibType((short)16)]
 	public delegate void DCalendarEvents_BeforeUpdateEventHandler(ref short Cancel);
 	[ComVisible(false)]
-	[TypeLibType((short)16)]
 	public delegate void DCalendarEvents_KeyUpEventHandler(ref short KeyCode, short Shift);
 	[ComVisible(false)]
-	[TypeLibType((short)16)]
 	public delegate void DCalendarEvents_KeyPressEventHandler(ref short KeyAscii);
-	[TypeLibType((short)16)]
 	[ComVisible(false)]
 	public delegate void DCalendarEvents_KeyDownEventHandler(ref short KeyCode, short Shift);
 	[ComVisible(false)]
-	[TypeLibType((short)16)]
 	public delegate void DCalendarEvents_DblClickEventHandler();
 	[ComVisible(false)]
-	[TypeLibType((short)16)]
 	public delegate void DCalendarEvents_ClickEventHandler();
 	internal sealed partial class DCalendarEvents_EventProvider : DCalendarEvents_Event, IDisposable
 	{
@@ -838,6 +866,37 @@ namespace MSACAL
 		{
 			Finalize();
 			GC.SuppressFinalize(this);
+		}
+	}
+	internal sealed partial class DCalendarEvents_EventProvider
+	{
+		/// <summary>
+		/// Ends every live subscription (Unadvise with each helper's cookie) and releases the
+		/// connection point. Dispose calls it; errors from a control already gone are ignored.
+		/// </summary>
+		public void Finalize()
+		{
+			Monitor.Enter(this);
+			try
+			{
+				if (m_ConnectionPoint != null)
+				{
+					int count = m_aEventSinkHelpers.Count;
+					for (int i = 0; i < count; i++)
+					{
+						DCalendarEvents_SinkHelper dCalendarEvents_SinkHelper = (DCalendarEvents_SinkHelper)m_aEventSinkHelpers[i];
+						m_ConnectionPoint.Unadvise(dCalendarEvents_SinkHelper.m_dwCookie);
+					}
+					Marshal.ReleaseComObject(m_ConnectionPoint);
+				}
+			}
+			catch (Exception)
+			{
+			}
+			finally
+			{
+				Monitor.Exit(this);
+			}
 		}
 	}
 }
