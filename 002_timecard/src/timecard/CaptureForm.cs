@@ -415,6 +415,7 @@ namespace timecard
         #region 変数
 
         private object lockThis = new object();
+        private string kigen_msg = "";               // 試用期間の表示（タイトル）
         #endregion
         #region Button Events
 
@@ -1698,11 +1699,13 @@ namespace timecard
 
             if (nokori > 0)
             {
-                this.Text = this.Text + " （残りお試し日数は" + nokori.ToString() + "日間です。）";
+                kigen_msg = " （残りお試し日数は" + nokori.ToString() + "日間です。）";
+                this.Text = this.Text + kigen_msg;
             }
             else
             {
-                this.Text = this.Text + " （お試し期間は終了しました。ご使用ありがとうございました。）";
+                kigen_msg = " （お試し期間は終了しました。ご使用ありがとうございました。）";
+                this.Text = this.Text + kigen_msg;
 
                 meibo_hyouji();
                 dw_zaiseki.Modify("jikan_t.text='" + kaisi_title + "'");
@@ -1772,6 +1775,7 @@ namespace timecard
                 ntp_kubun = "1";
                 set_registory();
             }
+            set_jikan();
         }
 
         /// <summary>
@@ -3273,6 +3277,11 @@ namespace timecard
             {
                 this.Text = "タイムカード★写真deチェック 　" + licence_type + " " + version + "　（ 選択入力モード ）";
             }
+            // The trial days left (check_kigen) stay in the title whatever the mode.
+            if (licence_type == "体験版")
+            {
+                this.Text = this.Text + kigen_msg;
+            }
         }
 
         private void button1_Click(object sender, EventArgs e)
@@ -4417,7 +4426,7 @@ namespace timecard
             dsCapture1.teisi();
             this.WindowState = FormWindowState.Minimized;
 
-            F_ntp f_ntp = new F_ntp();
+            NtpSettingsForm f_ntp = new NtpSettingsForm();
             f_ntp.ShowDialog();
 
             timer1.Enabled = true;

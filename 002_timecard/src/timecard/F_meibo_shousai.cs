@@ -129,7 +129,7 @@ namespace timecard
             // empty, and a new record still gets id 1.
             try
             {
-                dw_meibo_shousai.ImportFile(CaptureForm.path_data + "\\meibo.txt", Sybase.DataWindow.FileSaveAsType.Csv);
+                dw_meibo_shousai.ImportFile(CaptureForm.path_data + "\\meibo.txt", Sybase.DataWindow.FileSaveAsType.Text);
             }
             catch
             {
@@ -338,7 +338,7 @@ namespace timecard
             dw_meibo_shousai.SetFilter("");
             dw_meibo_shousai.Filter();
 
-            dw_meibo_shousai.SaveAs(CaptureForm.path_data + "\\meibo.txt", Sybase.DataWindow.FileSaveAsType.Csv, false);
+            dw_meibo_shousai.SaveAs(CaptureForm.path_data + "\\meibo.txt", Sybase.DataWindow.FileSaveAsType.Text, false);
 
             // This counts every member, because the filter is already cleared.
             CaptureForm.meibo_ctr = dw_meibo_shousai.RowCount;

@@ -1,0 +1,19 @@
+#!/usr/bin/env bash
+# Starts the kiosk (002_timecard/bin/timecard.exe, built by the README's build command) under Mono
+# with the stand-ins from stubs/: the zip-code/licence server (reached through http_proxy), the
+# browser on PATH, the card file of the card reader. Run it under a display: xvfb-run -a ./start.sh
+cd "$(dirname "$0")"
+here=$PWD
+run=${TIMECARD_RUN:-$here/run}          # registry, card file and logs of this run
+mkdir -p 002_timecard/data 002_timecard/temp 002_timecard/html "$run"
+export MONO_IOMAP=all MONO_REGISTRY_PATH="$run/registry"
+export FELICA_CARD_FILE=${FELICA_CARD_FILE:-$run/card.txt}
+export IEXPLORE_LOG="$run/iexplore.log" DW_PRINT_FILE="$run/print.txt"
+export PATH="$here/stubs/iexplore:$PATH"
+port=${STUB_SERVER_PORT:-8931}
+python3 stubs/server/server.py "$port" "$run/server.log" &
+server=$!
+trap 'kill $server 2>/dev/null' EXIT
+export http_proxy="http://127.0.0.1:$port" no_proxy=
+sleep 1
+mono 002_timecard/bin/timecard.exe

@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace timecard.Tests
+{
+    // Runs the program's forms on one UI thread with a message loop, as the program does, and
+    // lays the folders the program expects beside the test host's bin: data/, temp/, html/.
+    public static class Ui
+    {
+        static Control pump;
+        static readonly object gate = new object();
+        public static Exception Failure;
+
+        static Ui()
+        {
+            Environment.SetEnvironmentVariable("MONO_REGISTRY_PATH", Path.Combine(Path.GetTempPath(), "timecard-tests-registry-" + System.Diagnostics.Process.GetCurrentProcess().Id));
+        }
+
+        // Started on first use, not in the static constructor: the UI thread reads this class's
+        // fields, which would wait for a static constructor still running.
+        static Control Pump()
+        {
+            lock (gate)
+            {
+                if (pump != null) return pump;
+                var ready = new ManualResetEvent(false);
+                Control made = null;
+                var thread = new Thread(() =>
+                {
+                    made = new Control();
+                    made.CreateControl();
+                    var handle = made.Handle;
+                    Application.ThreadException += (s, e) => Failure = e.Exception;
+                    ready.Set();
+                    while (true) Application.Run();
+                });
+                thread.IsBackground = true;
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.Start();
+                ready.WaitOne();
+                return pump = made;
+            }
+        }
+
+        public static T Do<T>(Func<T> f) { return (T)Pump().Invoke(f); }
+        public static void Do(Action a) { Pump().Invoke(a); }
+
+        // Starts an action that may open a modal dialog; the dialog is answered with Answer.
+        public static void Start(Action a) { Pump().BeginInvoke(a); }
+
+        public static T WaitFor<T>(int seconds = 15) where T : Form
+        {
+            var until = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < until)
+            {
+                var f = Do(() => Application.OpenForms.OfType<T>().LastOrDefault(x => x.Visible));
+                if (f != null) return f;
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException("no " + typeof(T).Name + " opened");
+        }
+
+        public static bool Until(Func<bool> done, int seconds = 15)
+        {
+            var until = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < until)
+            {
+                if (Do(done)) return true;
+                Thread.Sleep(100);
+            }
+            return false;
+        }
+
+        public static object Field(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        public static void Call(object o, string name, params object[] args)
+        {
+            o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(o, args);
+        }
+    }
+}
+
+namespace timecard.Tests
+{
+    // The program as a user starts it: a fresh install (empty data/, temp/, no registry values),
+    // then CaptureForm shown on the UI thread. The card reader's file starts without a card.
+    public static class Kiosk
+    {
+        public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
+        public static readonly string Root = Path.GetDirectoryName(Bin);
+        public static readonly string CardFile = Path.Combine(Root, "card.txt");
+
+        static Kiosk()
+        {
+            Environment.SetEnvironmentVariable("FELICA_CARD_FILE", CardFile);
+        }
+
+        public static string Data(string name) { return Path.Combine(Root, "data", name); }
+        public static string Temp { get { return Path.Combine(Root, "temp"); } }
+
+        public static void Fresh()
+        {
+            Ui.Do(() => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose(); });
+            foreach (var d in new[] { "data", "temp", "html" })
+            {
+                var p = Path.Combine(Root, d);
+                if (Directory.Exists(p)) Directory.Delete(p, true);
+                Directory.CreateDirectory(p);
+            }
+            File.Delete(CardFile);
+            foreach (var key in new[] { @"SOFTWARE\Drabelor", @"SOFTWARE\axy20080827" })
+                Microsoft.Win32.Registry.LocalMachine.DeleteSubKeyTree(key, false);
+        }
+
+        public static void Write(string name, params string[] lines)
+        {
+            File.WriteAllLines(Data(name), lines, System.Text.Encoding.GetEncoding(932));
+        }
+
+        public static string[] Read(string name)
+        {
+            return File.ReadAllLines(Data(name), System.Text.Encoding.GetEncoding(932));
+        }
+
+        public static CaptureForm Start()
+        {
+            return Ui.Do(() => { var f = new CaptureForm(); f.Show(); return f; });
+        }
+    }
+}
