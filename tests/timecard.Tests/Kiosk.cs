@@ -75,6 +75,44 @@ namespace timecard.Tests
             return false;
         }
 
+        // A key pressed on a form: its KeyDown handlers run (the forms use KeyPreview).
+        public static void Key(Form f, Keys k)
+        {
+            Do(() => typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(f, new object[] { new KeyEventArgs(k) }));
+        }
+
+        // Clicks a button of a form by its field name.
+        public static void Click(Form f, string button)
+        {
+            Do(() => ((Button)Field(f, button)).PerformClick());
+        }
+
+        // Waits for a modal form T (e.g. F_msg) and clicks one of its buttons; returns the form.
+        public static T Answer<T>(string button) where T : Form
+        {
+            var f = WaitFor<T>();
+            Pump().BeginInvoke((Action)(() => ((Button)Field(f, button)).PerformClick()));
+            return f;
+        }
+
+        // Waits for a MessageBox, closes it and returns its text.
+        public static string MessageBoxText(int seconds = 15)
+        {
+            var until = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < until)
+            {
+                var f = Do(() => Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.GetType().Name == "MessageBoxForm"));
+                if (f != null)
+                {
+                    var text = Do(() => (string)Field(f, "msgbox_text"));
+                    Pump().BeginInvoke((Action)f.Close);
+                    return text;
+                }
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException("no MessageBox");
+        }
+
         public static object Field(object o, string name)
         {
             return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
