@@ -10,6 +10,15 @@ export MONO_IOMAP=all MONO_REGISTRY_PATH="$run/registry"
 export FELICA_CARD_FILE=${FELICA_CARD_FILE:-$run/card.txt}
 export IEXPLORE_LOG="$run/iexplore.log" DW_PRINT_FILE="$run/print.txt"
 export PATH="$here/stubs/iexplore:$PATH"
+# The forms ask for Windows' ＭＳ ゴシック (clock, weekday): take the machine's IPA Gothic for it.
+cat > "$run/fonts.conf" <<'CONF'
+<?xml version="1.0"?>
+<fontconfig>
+  <include ignore_missing="yes">/etc/fonts/fonts.conf</include>
+  <alias><family>ＭＳ ゴシック</family><prefer><family>IPAGothic</family></prefer></alias>
+</fontconfig>
+CONF
+export FONTCONFIG_FILE="$run/fonts.conf"
 port=${STUB_SERVER_PORT:-8931}
 python3 stubs/server/server.py "$port" "$run/server.log" &
 server=$!
