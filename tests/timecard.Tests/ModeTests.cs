@@ -61,6 +61,39 @@ namespace timecard.Tests
             Assert.Equal("出勤", Ui.Do(() => ((Sybase.DataWindow.DataWindowControl)Ui.Field(form, "dw_zaiseki")).Describe("jikan_t.text")));
         }
 
+        // J12: 外出入力なし hides 外出/戻り (also after the next entry) so F3 does nothing; 外出入力有 brings
+        // them back and F3 works again.
+        [Fact]
+        public void Outing_input_is_switched_off_and_on()
+        {
+            Kiosk.Fresh();
+            Kiosk.Write("meibo.txt", "1\t山田\t太郎\tYA\t\t\t0\t0\t\t\t\t\t\t");
+            var form = Kiosk.Start();
+            Assert.True(Ui.Do(() => Item(form, "m_外出有無").Visible));
+            try
+            {
+                Menu(form, "m_外出有無");
+                Assert.Equal("外出入力有", Ui.Do(() => Item(form, "m_外出有無").Text));
+                Assert.Equal(78, Ui.Do(() => ((Button)Ui.Field(form, "b_kaisi")).Height));   // over the freed row
+                Ui.Key(form, Keys.F1);
+                Ui.Key(form, Keys.D1);
+                Assert.False(Ui.Do(() => ((Button)Ui.Field(form, "b_gaishutu")).Visible || ((Button)Ui.Field(form, "b_modori")).Visible));
+                Ui.Key(form, Keys.F3);
+                Assert.Contains("出勤入力", Ui.Do(() => ((Label)Ui.Field(form, "l_msg")).Text));
+
+                Menu(form, "m_外出有無");
+                Assert.Equal("外出入力なし", Ui.Do(() => Item(form, "m_外出有無").Text));
+                Assert.True(Ui.Do(() => ((Button)Ui.Field(form, "b_gaishutu")).Visible && ((Button)Ui.Field(form, "b_modori")).Visible));
+                Assert.Equal(38, Ui.Do(() => ((Button)Ui.Field(form, "b_kaisi")).Height));
+                Ui.Key(form, Keys.F3);
+                Assert.Contains("外出入力", Ui.Do(() => ((Label)Ui.Field(form, "l_msg")).Text));
+            }
+            finally
+            {
+                CaptureForm.gaishutu_sw = 1;
+            }
+        }
+
         static void Menu(Form f, string item) { Ui.Do(() => Item(f, item).PerformClick()); }
 
         static MenuItem Item(Form f, string name) { return (MenuItem)Ui.Field(f, name); }

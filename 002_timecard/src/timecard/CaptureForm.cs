@@ -1488,7 +1488,7 @@ namespace timecard
 
             mae_kubun = kubun;
 
-            if (mode == "勤務")
+            if (mode == "勤務" && gaishutu_sw == 1)
             {
                 b_gaishutu.Visible = true;
                 b_modori.Visible = true;
@@ -1535,7 +1535,7 @@ namespace timecard
             b_kaisi.Visible = input_sw;
             b_owari.Visible = input_sw;
 
-            if (mode == "勤務")
+            if (mode == "勤務" && gaishutu_sw == 1)
             {
                 b_gaishutu.Visible = input_sw;
                 b_modori.Visible = input_sw;
@@ -4382,8 +4382,8 @@ namespace timecard
             {
                 gaishutu_sw = 0;
                 m_外出有無.Text = "外出入力有";
-                b_kaisi.Height = 138;
-                b_owari.Height = 138;
+                b_kaisi.Height = 78;
+                b_owari.Height = 78;
                 b_gaishutu.Visible = false;
                 b_modori.Visible = false;
 
@@ -4392,10 +4392,10 @@ namespace timecard
             {
                 gaishutu_sw = 1;
                 m_外出有無.Text = "外出入力なし";
-                b_kaisi.Height = 68;
-                b_owari.Height = 68;
-                b_gaishutu.Visible = false;
-                b_modori.Visible = false;
+                b_kaisi.Height = 38;
+                b_owari.Height = 38;
+                b_gaishutu.Visible = mode == "勤務";
+                b_modori.Visible = mode == "勤務";
             }
 
         }
@@ -4935,7 +4935,6 @@ namespace timecard
             // 
             this.m_外出有無.Index = 2;
             this.m_外出有無.Text = "外出入力なし";
-            this.m_外出有無.Visible = false;
             this.m_外出有無.Click += new System.EventHandler(this.m_外出有無_Click);
             // 
             // menuItem7
