@@ -1947,6 +1947,8 @@ namespace timecard
             {
                 mae_kubun = kubun;
             }
+            // A pending registration of an unknown card ends here, as with Esc.
+            kubun2 = "";
             gamen_kirikae(true, true, true, false, true, true, true, false);
             gamen_hyouji();
             meibo_hyouji();
