@@ -563,7 +563,12 @@ namespace timecard
             {
                 // On failure pic_err is set to 1. The mail builders then add a photo-failed note
                 // instead of attaching the file.
-                pictureBoxCapture.Image.Save(filename, System.Drawing.Imaging.ImageFormat.Jpeg);
+                // Saved through a FileStream: the path is written with backslashes, which the file
+                // API maps on Mono (MONO_IOMAP) while GDI+'s own file save does not.
+                using (FileStream wk_fs = new FileStream(filename, FileMode.Create))
+                {
+                    pictureBoxCapture.Image.Save(wk_fs, System.Drawing.Imaging.ImageFormat.Jpeg);
+                }
                 pic_err = 0;
             }
             catch (Exception)
