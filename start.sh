@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 here=$PWD
 run=${TIMECARD_RUN:-$here/run}          # registry, card file and logs of this run
 mkdir -p 002_timecard/data 002_timecard/temp 002_timecard/html "$run"
-export MONO_IOMAP=all MONO_REGISTRY_PATH="$run/registry"
+export LANG=ja_JP.UTF-8 MONO_IOMAP=all MONO_REGISTRY_PATH="$run/registry"   # a Japanese kiosk: ja-JP dates
 export FELICA_CARD_FILE=${FELICA_CARD_FILE:-$run/card.txt}
 export IEXPLORE_LOG="$run/iexplore.log" DW_PRINT_FILE="$run/print.txt"
 export PATH="$here/stubs/iexplore:$PATH"

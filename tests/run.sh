@@ -6,4 +6,4 @@ set -e
 cd "$(dirname "$0")/.."
 dotnet build timecard.slnx -v q -nologo
 bin=tests/timecard.Tests/bin
-MONO_IOMAP=all xvfb-run -a -s "-screen 0 1280x1024x24" mono $bin/xunit.console.exe $bin/timecard.Tests.dll -noappdomain "$@"
+LANG=ja_JP.UTF-8 MONO_IOMAP=all xvfb-run -a -s "-screen 0 1280x1024x24" mono $bin/xunit.console.exe $bin/timecard.Tests.dll -noappdomain "$@"
