@@ -67,6 +67,8 @@ namespace timecard
 		private System.Windows.Forms.MenuItem m_個別に勤務表を送る;
 
 		private Sybase.DataWindow.DataStore ds_address;
+		// The file of the month shown: recompute saves to it and the 外出 layouts reload it.
+		private string wk_file=CaptureForm.path_data+"\\kinmu.txt";
 
 		/// <summary>
 		/// 必要なデザイナ変数です。
@@ -837,6 +839,8 @@ namespace timecard
 			string	kinmu_month;
 			string[]	kinmu_w	= new string[2];
 			System.Collections.ArrayList	al= new System.Collections.ArrayList();
+			// A new window opens on the per-person tab, whatever tab the last one was closed on.
+			tab_kubun	= "個人別";
 			try {
 				a	= 1;
 				try {
@@ -981,11 +985,11 @@ namespace timecard
 
 		private void menuItem1_Click(object sender, System.EventArgs e)
 		{
+			Utility					= new TimeCardService();
 			if (dw_kinmu_all.RowCount==0) {
 				Utility.kakunin_msg_hyouji("処理対象のデータがありません。");
 				return;
 			}
-			Utility					= new TimeCardService();
 			SaveFileDialog dlg	= new SaveFileDialog();
 			dlg.Title			= "保存エクセルファイルの選択";
 			string	wkpath		= "";
@@ -1194,7 +1198,7 @@ namespace timecard
 				ds_kinmu.SetFilter("");
 				ds_kinmu.Filter();
 				// The file is saved without a header row, the same layout the import reads.
-				ds_kinmu.SaveAs(CaptureForm.path_data+"\\kinmu.txt",FileSaveAsType.Text,false);
+				ds_kinmu.SaveAs(wk_file,FileSaveAsType.Text,false);
 				// Redisplays the current person with the new durations.
 				hanten(row);
 			}
@@ -1224,7 +1228,7 @@ namespace timecard
 				}
 				// Totals are rebuilt before saving, so the labels match the new durations.
 				dw_kinmu_all_sakusei();
-				dw_kinmu_all.SaveAs(CaptureForm.path_data+"\\kinmu.txt",FileSaveAsType.Text,false);
+				dw_kinmu_all.SaveAs(wk_file,FileSaveAsType.Text,false);
 			}
 			Utility.kakunin_msg_hyouji("経過時間再計算完了");
 		}
@@ -1233,7 +1237,6 @@ namespace timecard
 		{
 			// A month entry "YYYY/MM" maps back to "kinmuYYYYMM.txt", and "最新" maps to kinmu.txt.
 			string	wk_timecard	= cbx_file.SelectedItem.ToString();	
-			string	wk_file;
 			if (wk_timecard=="最新") {
 				wk_file	= CaptureForm.path_data+"\\kinmu.txt";
 			}
@@ -1398,6 +1401,8 @@ namespace timecard
 				dw_kinmu_all.Modify("DataWindow.Print.Margin.Left=300");
 				dw_kinmu_all.Modify("DataWindow.Print.Margin.Bottom=200");
 				dw_kinmu_all.Modify("DataWindow.Print.Preview=yes");
+				dw_kinmu_all.Print(true);
+				dw_kinmu_all.Modify("DataWindow.Print.Preview=no");
 			}
 		}
 
@@ -1416,7 +1421,7 @@ namespace timecard
 			
 			if (tab_kubun=="個人別") {
 				dw_kinmu_all.Visible	= true;
-				dw_kinmu_all.ImportFile(CaptureForm.path_data+"\\kinmu.txt",FileSaveAsType.Text);
+				dw_kinmu_all.ImportFile(wk_file,FileSaveAsType.Text);
 				dw_kinmu_all_sakusei();
 				dw_kinmu_all.Visible	= false;
 				dw_kinmu_sakusei();
@@ -1425,7 +1430,7 @@ namespace timecard
 				dw_kinmu.Visible		= true;
 				dw_kinmu_sakusei();
 				dw_kinmu.Visible		= false;
-				dw_kinmu_all.ImportFile(CaptureForm.path_data+"\\kinmu.txt",FileSaveAsType.Text);
+				dw_kinmu_all.ImportFile(wk_file,FileSaveAsType.Text);
 				dw_kinmu_all_sakusei();
 			}
 		}
@@ -1947,6 +1952,7 @@ namespace timecard
 
 		private void m_管理者へエクセルファイルを送る_Click(object sender, System.EventArgs e)
 		{
+			Utility					= new TimeCardService();
 			// mail_sw at 0 means there is no one to send to, so nothing is built.
 			if (CaptureForm.mail_sw==0) {
 				Utility.kakunin_msg_hyouji("転送対象の人がいません。");
