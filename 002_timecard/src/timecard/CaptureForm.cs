@@ -1724,6 +1724,7 @@ namespace timecard
                 b_7.Enabled = false;
                 b_8.Enabled = false;
                 b_9.Enabled = false;
+                b_10.Enabled = false;
                 timer2.Enabled = false;
             }
 
@@ -3581,6 +3582,7 @@ namespace timecard
             dsCapture1.teisi();
             F_keisan_jouken fk = new F_keisan_jouken();
             fk.ShowDialog();
+            fk.Dispose();   // else Mono's finalizer lays out a dialog that owned a MessageBox, and crashes
 
             timer1.Enabled = true;
             timer2.Enabled = true;
@@ -3596,6 +3598,7 @@ namespace timecard
 
             F_card fs = new F_card();
             fs.ShowDialog();
+            fs.Dispose();   // else Mono's finalizer lays out a dialog that owned a MessageBox, and crashes
 
             if (setuzoku_ok)
             {
@@ -3698,6 +3701,7 @@ namespace timecard
             shori_type = "ﾗｲｾﾝｽ放棄";
             F_licence fl = new F_licence();
             fl.ShowDialog();
+            fl.Dispose();   // else Mono's finalizer lays out a dialog that owned a MessageBox, and crashes
             // rtcode 0 means the release was confirmed. The product ID and licence status are
             // cleared, and the trial check runs again.
             if (rtcode == 0)
@@ -3731,6 +3735,7 @@ namespace timecard
             shori_type = "ﾗｲｾﾝｽ登録";
             F_licence fl = new F_licence();
             fl.ShowDialog();
+            fl.Dispose();   // else Mono's finalizer lays out a dialog that owned a MessageBox, and crashes
             if (rtcode == 0)
             {
                 licence_shori();

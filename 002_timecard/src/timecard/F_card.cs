@@ -1021,6 +1021,7 @@ namespace timecard
 		{
 			F_keisan_jouken		k_form	= new F_keisan_jouken();
 			k_form.ShowDialog();
+			k_form.Dispose();
 		}
 		/// <summary>
 		/// Returns 1 when the filtered staff list is empty, and 0 otherwise.
