@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Sockets;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using Xunit;
 
 namespace timecard.Tests
@@ -25,7 +24,7 @@ namespace timecard.Tests
 
             public Server()
             {
-                var l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+                var l = new TcpListener(System.Net.IPAddress.Loopback, 0);
                 l.Start();
                 int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
                 l.Stop();
