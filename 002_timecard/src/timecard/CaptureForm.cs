@@ -1729,6 +1729,7 @@ namespace timecard
                 b_7.Enabled = false;
                 b_8.Enabled = false;
                 b_9.Enabled = false;
+                b_10.Enabled = false;
                 timer2.Enabled = false;
             }
 
@@ -3588,6 +3589,7 @@ namespace timecard
             dsCapture1.teisi();
             F_keisan_jouken fk = new F_keisan_jouken();
             fk.ShowDialog();
+            fk.Dispose();   // else Mono's finalizer lays out a dialog that owned a MessageBox, and crashes
 
             timer1.Enabled = true;
             timer2.Enabled = true;
@@ -3603,6 +3605,7 @@ namespace timecard
 
             F_card fs = new F_card();
             fs.ShowDialog();
+            fs.Dispose();   // else Mono's finalizer lays out a dialog that owned a MessageBox, and crashes
 
             if (setuzoku_ok)
             {
@@ -3705,6 +3708,7 @@ namespace timecard
             shori_type = "ﾗｲｾﾝｽ放棄";
             F_licence fl = new F_licence();
             fl.ShowDialog();
+            fl.Dispose();   // else Mono's finalizer lays out a dialog that owned a MessageBox, and crashes
             // rtcode 0 means the release was confirmed. The product ID and licence status are
             // cleared, and the trial check runs again.
             if (rtcode == 0)
@@ -3738,6 +3742,7 @@ namespace timecard
             shori_type = "ﾗｲｾﾝｽ登録";
             F_licence fl = new F_licence();
             fl.ShowDialog();
+            fl.Dispose();   // else Mono's finalizer lays out a dialog that owned a MessageBox, and crashes
             if (rtcode == 0)
             {
                 licence_shori();
