@@ -145,6 +145,15 @@ namespace timecard.Tests
 
         public static void Fresh()
         {
+            // Dialogs first, one at a time, so the handler that opened each one finishes (it may
+            // restart the main window's timers); then the windows, with their timers.
+            for (int i = 0; i < 20; i++)
+            {
+                var dialog = Ui.Do(() => Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal));
+                if (dialog == null) break;
+                Ui.Do(() => dialog.Dispose());
+                Thread.Sleep(100);
+            }
             Ui.Do(() => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) f.Dispose(); });
             foreach (var d in new[] { "data", "temp", "html" })
             {
