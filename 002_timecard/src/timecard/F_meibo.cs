@@ -689,13 +689,13 @@ namespace timecard
                     if (!dw_meibo.IsItemNull(i, "転送有"))
                     {
                         str = dw_meibo.GetItemString(i, "転送有");
-                        // "1" is exported as 写真なし, an empty string as 写真あり, and any other value as
-                        // なし. A null is left unset.
+                        // "1" is exported as 写真なし, "2" as 写真あり, and any other value as なし. A
+                        // null is left unset.
                         if (str == "1")
                         {
                             ds_meibo_excel.SetItemString(i, "転送有", "写真なし");
                         }
-                        else if (str == "")
+                        else if (str == "2")
                         {
                             ds_meibo_excel.SetItemString(i, "転送有", "写真あり");
                         }
