@@ -7,6 +7,14 @@ here=$PWD
 run=${TIMECARD_RUN:-$here/run}          # registry, card file and logs of this run
 mkdir -p 002_timecard/data 002_timecard/temp 002_timecard/html "$run"
 export MONO_IOMAP=all MONO_REGISTRY_PATH="$run/registry"
+# Windows has the time service's keys, which the program reads before writing them (時間合わせ):
+# a new registry gets them with Windows' values, or the program takes itself for unprivileged.
+w32="$run/registry/LocalMachine/system/currentcontrolset/services/w32time"
+if [ ! -d "$w32" ]; then
+  mkdir -p "$w32/parameters" "$w32/timeproviders/ntpclient"
+  printf '<values>\n<value name="Type"\ntype="string">NTP</value>\n</values>\n' > "$w32/parameters/values.xml"
+  printf '<values>\n<value name="SpecialPollInterval"\ntype="int">604800</value>\n</values>\n' > "$w32/timeproviders/ntpclient/values.xml"
+fi
 export FELICA_CARD_FILE=${FELICA_CARD_FILE:-$run/card.txt}
 export IEXPLORE_LOG="$run/iexplore.log" DW_PRINT_FILE="$run/print.txt"
 export PATH="$here/stubs/iexplore:$PATH"
