@@ -1892,6 +1892,7 @@ namespace timecard
 
             tuika_sw = 1;
             f.ShowDialog();
+            f.Dispose();
             tuika_sw = 0;
 
             // rtcode 0 means the entry form saved a new person. Both name DataStores are reloaded
@@ -2648,6 +2649,7 @@ namespace timecard
                         F_mail f_mail = new F_mail();
                         user_name = "山田太郎";
                         f_mail.ShowDialog();
+                        f_mail.Dispose();
                     }
                 }
 
@@ -3459,6 +3461,7 @@ namespace timecard
 
             F_address F_fa = new F_address();
             F_fa.ShowDialog();
+            F_fa.Dispose();
 
             // addressへデータロード
             try
@@ -4493,6 +4496,7 @@ namespace timecard
             this.WindowState = FormWindowState.Minimized;
             F_mail f_mail = new F_mail();
             f_mail.ShowDialog();
+            f_mail.Dispose();
             this.WindowState = FormWindowState.Normal;
             timer1.Enabled = true;
             timer2.Enabled = true;
@@ -4507,6 +4511,7 @@ namespace timecard
             this.WindowState = FormWindowState.Minimized;
             F_shomei f_shomei = new F_shomei();
             f_shomei.ShowDialog();
+            f_shomei.Dispose();
             this.WindowState = FormWindowState.Normal;
             timer1.Enabled = true;
             timer2.Enabled = true;

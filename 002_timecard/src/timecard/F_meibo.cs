@@ -371,6 +371,7 @@ namespace timecard
             // the dialog leaves rtcode at 0.
             CaptureForm.tuika_sw = 1;
             f.ShowDialog();
+            f.Dispose();
             if (CaptureForm.rtcode == 0)
             {
                 yomikomi();
