@@ -18,5 +18,21 @@ namespace timecard.Tests
             Assert.Contains("体験版", title);
             Assert.Contains("残りお試し日数は30日間", title);
         }
+
+        // J1: at start, months older than the newest one move out of kinmu.txt into kinmuYYYYMM.txt,
+        // each record whole (outing details too).
+        [Fact]
+        public void Start_moves_older_months_out_of_kinmu_txt()
+        {
+            Kiosk.Fresh();
+            Kiosk.Write("kinmu.txt",
+                "1\t山田\t太郎\t2026/12/01 09:00:00\t2026/12/01 18:00:00\t1\t08:00\t\t",
+                "1\t山田\t太郎\t2026/11/30 09:00:00\t2026/11/30 18:00:00\t1\t08:00\t1\t10:00-11:00",
+                "1\t山田\t太郎\t2026/10/01 09:00:00\t2026/10/01 18:00:00\t1\t08:00\t\t");
+            Kiosk.Start();
+            Assert.Equal(new[] { "1\t山田\t太郎\t2026/12/01 09:00:00\t2026/12/01 18:00:00\t1\t08:00\t\t" }, Kiosk.Read("kinmu.txt"));
+            Assert.Equal(new[] { "1\t山田\t太郎\t2026/11/30 09:00:00\t2026/11/30 18:00:00\t1\t08:00\t1\t10:00-11:00" }, Kiosk.Read("kinmu202611.txt"));
+            Assert.Single(Kiosk.Read("kinmu202610.txt"));
+        }
     }
 }

@@ -4275,6 +4275,10 @@ namespace timecard
                     {
                         ds_kinmu2.SetItemString(wk_ctr1, "外出", ds_kinmu.GetItemString(wk_row, "外出"));
                     }
+                    if (ds_kinmu.IsItemNull(wk_row, "外出詳細") == false)
+                    {
+                        ds_kinmu2.SetItemString(wk_ctr1, "外出詳細", ds_kinmu.GetItemString(wk_row, "外出詳細"));
+                    }
                 }
             }
 
