@@ -18,12 +18,14 @@ fi
 export FELICA_CARD_FILE=${FELICA_CARD_FILE:-$run/card.txt}
 export IEXPLORE_LOG="$run/iexplore.log" DW_PRINT_FILE="$run/print.txt"
 export PATH="$here/stubs/iexplore:$PATH"
-# The forms ask for Windows' ＭＳ ゴシック (clock, weekday): take the machine's IPA Gothic for it.
+# The forms ask for Windows' fonts: IPA Gothic for ＭＳ ゴシック (the clock), DejaVu Sans for MS UI Gothic
+# (Japanese glyphs still come from IPA; its own taller lines leave the F1–F4 buttons blank under Mono).
 cat > "$run/fonts.conf" <<'CONF'
 <?xml version="1.0"?>
 <fontconfig>
   <include ignore_missing="yes">/etc/fonts/fonts.conf</include>
-  <alias><family>ＭＳ ゴシック</family><prefer><family>IPAGothic</family></prefer></alias>
+  <alias binding="strong"><family>ＭＳ ゴシック</family><prefer><family>IPAGothic</family></prefer></alias>
+  <alias binding="strong"><family>MS UI Gothic</family><prefer><family>DejaVu Sans</family></prefer></alias>
 </fontconfig>
 CONF
 export FONTCONFIG_FILE="$run/fonts.conf"
