@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net.Sockets;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -174,6 +176,35 @@ namespace timecard.Tests
         public static string[] Read(string name)
         {
             return File.ReadAllLines(Data(name), System.Text.Encoding.GetEncoding(932));
+        }
+
+        // The server stand-in, reached as the program reaches its server: through http_proxy.
+        public sealed class StubServer : IDisposable
+        {
+            readonly Process p;
+            readonly string proxy = Environment.GetEnvironmentVariable("http_proxy");
+            public readonly string Log = Path.Combine(Kiosk.Temp, "server.log");
+
+            public StubServer()
+            {
+                var l = new TcpListener(System.Net.IPAddress.Loopback, 0);
+                l.Start();
+                int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+                l.Stop();
+                var script = Path.Combine(Kiosk.Root, "..", "..", "stubs", "server", "server.py");
+                p = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" " + port + " \"" + Log + "\"") { UseShellExecute = false });
+                if (!Ui.Until(() => { try { new TcpClient("127.0.0.1", port).Close(); return true; } catch (SocketException) { return false; } })) throw new TimeoutException("server.py did not start");
+                Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
+            }
+
+            public string Requests { get { return File.Exists(Log) ? File.ReadAllText(Log) : ""; } }
+
+            public void Dispose()
+            {
+                Environment.SetEnvironmentVariable("http_proxy", proxy);
+                p.Kill();
+                p.WaitForExit();
+            }
         }
 
         public static CaptureForm Start()

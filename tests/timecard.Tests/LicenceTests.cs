@@ -15,35 +15,6 @@ namespace timecard.Tests
     {
         const string Pid = "ABCDEFGHJKLMNPQRSTUVWXYZ"; // 24 characters, as long as an ID; not a valid one
 
-        // The server stand-in, reached as the program reaches its server: through http_proxy.
-        sealed class Server : IDisposable
-        {
-            readonly Process p;
-            readonly string proxy = Environment.GetEnvironmentVariable("http_proxy");
-            public readonly string Log = Path.Combine(Kiosk.Temp, "server.log");
-
-            public Server()
-            {
-                var l = new TcpListener(System.Net.IPAddress.Loopback, 0);
-                l.Start();
-                int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
-                l.Stop();
-                var script = Path.Combine(Kiosk.Root, "..", "..", "stubs", "server", "server.py");
-                p = Process.Start(new ProcessStartInfo("python3", "\"" + script + "\" " + port + " \"" + Log + "\"") { UseShellExecute = false });
-                Assert.True(Ui.Until(() => { try { new TcpClient("127.0.0.1", port).Close(); return true; } catch (SocketException) { return false; } }));
-                Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
-            }
-
-            public string Requests { get { return File.Exists(Log) ? File.ReadAllText(Log) : ""; } }
-
-            public void Dispose()
-            {
-                Environment.SetEnvironmentVariable("http_proxy", proxy);
-                p.Kill();
-                p.WaitForExit();
-            }
-        }
-
         static string Reg(string item)
         {
             string v = "", d = "";
@@ -63,7 +34,7 @@ namespace timecard.Tests
         public void Product_id_refused_by_the_local_check_and_by_the_licence_server()
         {
             Kiosk.Fresh();
-            using (var server = new Server())
+            using (var server = new Kiosk.StubServer())
             {
                 var main = Kiosk.Start();
                 Ui.Start(() => ((MenuItem)Ui.Field(main, "m_ﾗｲｾﾝｽ登録")).PerformClick());

@@ -24,8 +24,7 @@ namespace timecard.Tests
         {
             Kiosk.Fresh();
             Kiosk.Write("meibo.txt", Taro);
-            var server = Server();
-            try
+            using (new Kiosk.StubServer())
             {
                 var form = Kiosk.Start();
                 var f = OpenShousai(form);
@@ -47,7 +46,6 @@ namespace timecard.Tests
                 Assert.True(Ui.Until(() => ((Button)Ui.Field(form, "b_2")).Visible));
                 Assert.Equal(new[] { "(1) 山田太郎", "(2) 佐藤花子" }, Ui.Do(() => new[] { "b_1", "b_2" }.Select(b => ((Button)Ui.Field(form, b)).Text).ToArray()));
             }
-            finally { server.Kill(); }
         }
 
         // J7 rules: the new id is the smallest free one; an empty 姓 and a bad forwarding address are
@@ -169,20 +167,6 @@ namespace timecard.Tests
             Ui.Do(() => g.CurrentCell = g[column, row - 1]);
             Ui.Do(() => { g.BeginEdit(true); g.EditingControl.Text = text; });
             Ui.Do(() => g.EndEdit());
-        }
-
-        // The zip-code server stand-in on a free port, reached as the program reaches it: http_proxy.
-        static Process Server()
-        {
-            var l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            int port = ((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            var p = Process.Start(new ProcessStartInfo("python3", "stubs/server/server.py " + port + " " + Path.Combine(Kiosk.Temp, "server.log"))
-            { WorkingDirectory = Top, UseShellExecute = false, RedirectStandardOutput = true });
-            p.StandardOutput.ReadLine();
-            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
-            return p;
         }
     }
 }
