@@ -3592,7 +3592,7 @@ namespace timecard
             dsCapture1.teisi();
             F_keisan_jouken fk = new F_keisan_jouken();
             fk.ShowDialog();
-            fk.Dispose();   // else Mono's finalizer lays out a dialog that owned a MessageBox, and crashes
+            fk.Dispose();
 
             timer1.Enabled = true;
             timer2.Enabled = true;
@@ -3608,7 +3608,7 @@ namespace timecard
 
             F_card fs = new F_card();
             fs.ShowDialog();
-            fs.Dispose();   // else Mono's finalizer lays out a dialog that owned a MessageBox, and crashes
+            fs.Dispose();
 
             if (setuzoku_ok)
             {
@@ -3711,7 +3711,7 @@ namespace timecard
             shori_type = "ﾗｲｾﾝｽ放棄";
             F_licence fl = new F_licence();
             fl.ShowDialog();
-            fl.Dispose();   // else Mono's finalizer lays out a dialog that owned a MessageBox, and crashes
+            fl.Dispose();
             // rtcode 0 means the release was confirmed. The product ID and licence status are
             // cleared, and the trial check runs again.
             if (rtcode == 0)
@@ -3745,7 +3745,7 @@ namespace timecard
             shori_type = "ﾗｲｾﾝｽ登録";
             F_licence fl = new F_licence();
             fl.ShowDialog();
-            fl.Dispose();   // else Mono's finalizer lays out a dialog that owned a MessageBox, and crashes
+            fl.Dispose();
             if (rtcode == 0)
             {
                 licence_shori();
