@@ -107,6 +107,12 @@ namespace timecard.Tests
             Assert.Equal("▼", Text(all, "t_姓"));
             Ui.Do(() => Ui.Call(card, "dw_kinmu_all_MouseDown", all, new MouseEventArgs(MouseButtons.Left, 1, 85, 28, 0)));
             Assert.Equal("佐藤", Item(all, 1, "姓"));
+            // Clicks on the headings and on a row leave the 外出 box as it is.
+            var soto = (CheckBox)Ui.Field(card, "cb_gaishutu");
+            Assert.True(Ui.Do(() => soto.Checked));
+            Ui.Do(() => soto.Checked = false);
+            Ui.Do(() => Ui.Call(card, "dw_kinmu_all_MouseDown", all, new MouseEventArgs(MouseButtons.Left, 1, 85, 100, 0)));
+            Assert.False(Ui.Do(() => soto.Checked));
             Ui.Key(card, Keys.Escape);
             Assert.True(Ui.Do(() => card.Visible));
             Ui.Click(card, "b_close");
@@ -129,6 +135,7 @@ namespace timecard.Tests
             Assert.Equal(3, rows.Length);
             Assert.Equal(new[] { "09:00", "08:00", "05:00" }, rows.Select(r => r.Split('\t')[6]).ToArray());
             Assert.Equal("09:00", Item(Dw(card, "dw_kinmu"), 1, "時間"));
+            Assert.Equal("22:00", Text(Dw(card, "dw_kinmu_all"), "t_jikan_goukei"));
 
             Ui.Do(() => ((ComboBox)Ui.Field(card, "cbx_file")).SelectedItem = "2026/11");
             Ui.Do(() => ((TabControl)Ui.Field(card, "tbc")).SelectedIndex = 1);
@@ -140,6 +147,7 @@ namespace timecard.Tests
             Assert.Equal(new[] { "1", "09:00" }, new[] { nov[0][5], nov[0][6] });
             Assert.Equal(new[] { "0", "" }, new[] { nov[1][5], nov[1][6] });
             Assert.Equal("09:00", Text(Dw(card, "dw_kinmu_all"), "t_jikan_goukei"));
+            Assert.Equal("09:00", Item(Dw(card, "dw_kinmu"), 1, "時間"));
         }
 
         // 印刷 on each tab prints its sheet through the printer stand-in.

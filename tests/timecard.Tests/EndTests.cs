@@ -38,16 +38,21 @@ namespace timecard.Tests
             Kiosk.Fresh();
             Kiosk.Write("meibo.txt", Yamada);
             Kiosk.Write("address.txt", "boss@example.com\t1");
-            Present();
+            var day = DateTime.Now.AddDays(-3).ToString("yyyy/MM/dd");
+            var old = "1\t山田\t太郎\t" + day + " 09:00:00\t" + day + " 18:00:00\t1\t09:00\t\t";
+            Kiosk.Write("kinmu.txt", old, "1\t山田\t太郎\t" + DateTime.Now.AddMinutes(-30).ToString("yyyy/MM/dd HH:mm:ss") + "\t\t\t\t\t");
             var form = Kiosk.Start();
             Ui.Start(() => ((MenuItem)Ui.Field(form, "m_終了")).PerformClick());
             Ui.Answer<F_msg>("b_ok");
             Assert.True(Ui.Until(() => form.IsDisposed));
 
-            var record = Kiosk.Read("kinmu.txt").Single().Split('\t');
+            var record = Kiosk.Read("kinmu.txt").Single(l => l != old).Split('\t');
             Assert.NotEqual("", record[4]);
             Assert.Equal("0", record[5]);
             var xls = Files("勤務情報*.xls").Single();
+            // The workbook holds the session's records only: a header and today's row.
+            using (var fs = File.OpenRead(Path.Combine(Kiosk.Temp, xls)))
+                Assert.Equal(1, new NPOI.HSSF.UserModel.HSSFWorkbook(fs).GetSheetAt(0).LastRowNum);
             var report = Notices().Single();
             Assert.StartsWith("勤務終了報告,", report);
             Assert.Contains("山田太郎さん", report);

@@ -66,8 +66,9 @@ namespace timecard.Tests
         public void Trial_counts_down_per_new_date_and_locks_at_zero()
         {
             Kiosk.Fresh();
-            Kiosk.Write("meibo.txt", Enumerable.Range(1, 10).Select(i => i + "\t姓" + i + "\t名\tA\t\t\t0\t0\t\t\t\t\t\t").ToArray());
-            Kiosk.Write("kinmu.txt", "1\t姓1\t名\t2026/12/01 09:00:00\t2026/12/01 18:00:00\t1\t09:00\t\t");
+            Kiosk.Write("meibo.txt", Enumerable.Range(1, 10).Select(i => i + "\t姓" + i + "\t名\tA\t\t\t0\t有\t\t\t\t\t" + i.ToString("X16") + "\t").ToArray());
+            Kiosk.Write("kinmu.txt", "1\t姓1\t名\t2026/12/01 09:00:00\t2026/12/01 18:00:00\t1\t09:00\t\t",
+                "2\t姓2\t名\t2026/12/01 09:00:00\t2026/12/01 18:00:00\t1\t09:00\t\t");
             string yesterday = DateTime.Today.AddDays(-1).ToShortDateString();
             SetReg("010", yesterday);
             SetReg("011", "5");
@@ -88,7 +89,16 @@ namespace timecard.Tests
             Ui.Key(main, Keys.F1);
             Ui.Key(main, Keys.D1);
             Ui.Key(main, Keys.D0);
-            Assert.False(Ui.Until(() => Kiosk.Read("kinmu.txt").Length != 1, 3), "recorded while locked");
+            Assert.False(Ui.Until(() => Kiosk.Read("kinmu.txt").Length != 2, 3), "recorded while locked");
+
+            // A dialog closed on the locked kiosk turns the card poll back on; a card still records nothing.
+            Ui.Start(() => ((MenuItem)Ui.Field(main, "m_ﾗｲｾﾝｽ登録")).PerformClick());
+            var fl = Ui.WaitFor<F_licence>();
+            Ui.Start(() => Ui.Key(fl, Keys.Escape));
+            Assert.True(Ui.Until(() => !fl.Visible));
+            File.WriteAllText(Kiosk.CardFile, 1.ToString("X16"));
+            Assert.False(Ui.Until(() => Kiosk.Read("kinmu.txt").Length != 2, 3), "recorded after a dialog");
+            Assert.False(Ui.Do(() => ((MenuItem)Ui.Field(main, "m_勤務表")).Enabled));
         }
 
         // ﾗｲｾﾝｽ放棄 and プロダクトID are shown for 製品版 only; opened as their handlers open them.

@@ -42,7 +42,7 @@ namespace timecard.Tests
                 Assert.True(Ui.Until(() => g["生年月日", 0].Value as string == birth));
                 Ui.Start(() => Ui.Click(f, "b_kakutei"));
                 Assert.True(Ui.Until(() => f.IsDisposed || !f.Visible));
-                Assert.Contains("2\t佐藤\t花子\tSA\t\t\t0\t有\t" + birth + "\t\t150-0002\t東京都渋谷区渋谷\t\t", Kiosk.Read("meibo.txt"));
+                Assert.Contains("2\t佐藤\t花子\tSA\t\t\t0\tなし\t" + birth + "\t\t150-0002\t東京都渋谷区渋谷\t\t", Kiosk.Read("meibo.txt"));
                 Assert.True(Ui.Until(() => ((Button)Ui.Field(form, "b_2")).Visible));
                 Assert.Equal(new[] { "(1) 山田太郎", "(2) 佐藤花子" }, Ui.Do(() => new[] { "b_1", "b_2" }.Select(b => ((Button)Ui.Field(form, b)).Text).ToArray()));
             }

@@ -1156,6 +1156,11 @@ namespace timecard
         private void timer2_Tick(object sender, System.EventArgs e)
         {
             timer2.Enabled = false;
+            // An expired trial stays locked, even when a dialog's handler has turned polling back on.
+            if (status == "NG")
+            {
+                return;
+            }
 
             // 0 means a registered card, 1 an unknown card, 2 no card read, 3 the same card as the
             // last read.
@@ -3502,6 +3507,9 @@ namespace timecard
             if (dw_zaiseki.RowCount > 0)
             {
                 kyousei_kakidasi_msg = kyousei_kakidasi();
+                // kyousei_kakidasi clears the filter to save kinmu.txt; the Excel holds the session only.
+                ds_kinmu.SetFilter(wk_jouken);
+                ds_kinmu.Filter();
             }
 
             //***********************************

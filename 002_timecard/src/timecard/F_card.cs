@@ -1202,6 +1202,14 @@ namespace timecard
 				ds_kinmu.SaveAs(wk_file,FileSaveAsType.Text,false);
 				// Redisplays the current person with the new durations.
 				hanten(row);
+				// 全件 is reloaded from the saved file as well.
+				dw_kinmu_all.Reset();
+				try {
+					dw_kinmu_all.ImportFile(wk_file,FileSaveAsType.Text);
+				}
+				catch {
+				}
+				dw_kinmu_all_sakusei();
 			}
 			else {
 				for(int ix=1;ix<=dw_kinmu_all.RowCount;ix++) {
@@ -1230,6 +1238,14 @@ namespace timecard
 				// Totals are rebuilt before saving, so the labels match the new durations.
 				dw_kinmu_all_sakusei();
 				dw_kinmu_all.SaveAs(wk_file,FileSaveAsType.Text,false);
+				// The per-person store is reloaded from the saved file as well.
+				ds_kinmu.Reset();
+				try {
+					ds_kinmu.ImportFile(wk_file,FileSaveAsType.Text);
+				}
+				catch {
+				}
+				dw_kinmu_sakusei();
 			}
 			Utility.kakunin_msg_hyouji("経過時間再計算完了");
 		}
@@ -2006,7 +2022,6 @@ namespace timecard
 			// top header row, and 37 to 50 is the 外出詳細 row. These bounds must follow any change to
 			// the layout.
 			bool	wk_soto	= wk_y>50 || wk_y<2 || wk_x<2 || wk_x>689;
-			cb_gaishutu.Checked	= wk_soto;
 			if (wk_soto) {
 				return;
 			}

@@ -154,7 +154,7 @@ namespace timecard
                 }
 
                 dw_meibo_shousai.SetItemString(1, "カードid", CaptureForm.felica_id);
-                dw_meibo_shousai.SetItemString(1, "カード有無", "有");
+                dw_meibo_shousai.SetItemString(1, "カード有無", CaptureForm.felica_id.CompareTo("") > 0 ? "有" : "なし");
             }
 
             // From here on only the edited member is visible, so every read and write against row
