@@ -43,14 +43,6 @@ namespace timecard.Tests
         static string Text(DataWindowControl dw, string obj) { return Ui.Do(() => dw.Describe(obj + ".text")); }
         static string Item(DataWindowControl dw, int row, string col) { return Ui.Do(() => dw.GetItemString(row, col)); }
 
-        // Answers a MessageBox's question with Yes (its first button).
-        static void Yes()
-        {
-            Form box = null;
-            Assert.True(Ui.Until(() => (box = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.GetType().Name == "MessageBoxForm")) != null));
-            Ui.Start(() => ((Button[])Ui.Field(box, "buttons"))[0].PerformClick());
-        }
-
         // Waits until the 1-second confirmation (Fwait) of msg has come and gone.
         static void Done(string msg)
         {
@@ -158,11 +150,11 @@ namespace timecard.Tests
             Environment.SetEnvironmentVariable("DW_PRINT_FILE", print);
             var card = Open(Seed());
             Ui.Start(() => Ui.Click(card, "button1"));
-            Yes();
+            Ui.Yes();
             Assert.True(Ui.Until(() => File.Exists(print)));
             Ui.Do(() => ((TabControl)Ui.Field(card, "tbc")).SelectedIndex = 1);
             Ui.Start(() => Ui.Click(card, "button1"));
-            Yes();
+            Ui.Yes();
             Assert.True(Ui.Until(() => File.ReadAllText(print).Contains("d_kinmu\r\n")));
             var text = File.ReadAllText(print);
             Assert.StartsWith("d_card\r\n山田太郎さんの2026年12月の勤務表", text);
@@ -183,7 +175,7 @@ namespace timecard.Tests
 
             card = Open(Seed("boss@mail.example\t1"));
             Menu(card, "m_管理者へエクセルファイルを送る");
-            Yes();
+            Ui.Yes();
             Done("メール転送完了");
             var xls = Path.Combine(Kiosk.Temp, "2026年12月勤務表.xls");
             HSSFWorkbook wb;
@@ -197,7 +189,7 @@ namespace timecard.Tests
             Assert.Contains(queued, q => q.StartsWith("2026年12月勤務表.xls送信,") && q.Contains("2026年12月勤務表.xls,boss@mail.example"));
 
             Menu(card, "m_個別に勤務表を送る");
-            Yes();
+            Ui.Yes();
             Done("2人に転送しました。");
             queued = Directory.GetFiles(Kiosk.Temp, "*.txt").Select(f => File.ReadAllText(f, System.Text.Encoding.GetEncoding(932))).ToList();
             Assert.Contains(queued, q => q.StartsWith("山田太郎さんの2026年12月の勤務表,") && q.Contains("時間合計:107:00,,taro@mail.example"));

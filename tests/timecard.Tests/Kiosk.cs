@@ -97,22 +97,28 @@ namespace timecard.Tests
             return f;
         }
 
+        static Form OpenMessageBox(int seconds)
+        {
+            Form f = null;
+            if (!Until(() => (f = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.GetType().Name == "MessageBoxForm")) != null, seconds))
+                throw new TimeoutException("no MessageBox");
+            return f;
+        }
+
         // Waits for a MessageBox, closes it and returns its text.
         public static string MessageBoxText(int seconds = 15)
         {
-            var until = DateTime.Now.AddSeconds(seconds);
-            while (DateTime.Now < until)
-            {
-                var f = Do(() => Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.GetType().Name == "MessageBoxForm"));
-                if (f != null)
-                {
-                    var text = Do(() => (string)Field(f, "msgbox_text"));
-                    Pump().BeginInvoke((Action)f.Close);
-                    return text;
-                }
-                Thread.Sleep(100);
-            }
-            throw new TimeoutException("no MessageBox");
+            var f = OpenMessageBox(seconds);
+            var text = Do(() => (string)Field(f, "msgbox_text"));
+            Pump().BeginInvoke((Action)f.Close);
+            return text;
+        }
+
+        // Waits for a MessageBox and answers its question with Yes (its first button).
+        public static void Yes()
+        {
+            var f = OpenMessageBox(15);
+            Start(() => ((Button[])Field(f, "buttons"))[0].PerformClick());
         }
 
         public static object Field(object o, string name)

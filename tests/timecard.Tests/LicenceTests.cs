@@ -117,9 +117,7 @@ namespace timecard.Tests
             Ui.Click(fh, "b_close");
 
             Ui.Start(() => Ui.Call(main, "menuItem7_Click", main, EventArgs.Empty));
-            Form box = null;
-            Assert.True(Ui.Until(() => (box = Application.OpenForms.Cast<Form>().LastOrDefault(x => x.Visible && x.GetType().Name == "MessageBoxForm")) != null));
-            Ui.Start(() => ((Button[])Ui.Field(box, "buttons"))[0].PerformClick()); // Yes
+            Ui.Yes();
             var fl = Ui.WaitFor<F_licence>();
             Assert.Equal("ライセンス放棄", Ui.Do(() => fl.Text));
             Ui.Start(() => Ui.Key(fl, Keys.F1));
