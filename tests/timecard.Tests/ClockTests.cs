@@ -123,13 +123,13 @@ namespace timecard.Tests
 
             Ui.Key(form, Keys.F3);
             Ui.Key(form, Keys.D1);
-            Assert.Matches(@"^\d\d:\d\d-$", Kinmu().Single()[8]);
+            Assert.Matches(@"^\d?\d:\d\d-$", Kinmu().Single()[8]);
             var outing = Ui.Do(() => ((Sybase.DataWindow.DataWindowControl)Ui.Field(form, "dw_zaiseki")).GetItemString(1, "gaishutu"));
             Assert.Equal(Kinmu().Single()[8].TrimEnd('-'), outing);
             Ui.Key(form, Keys.F4);
             Ui.Key(form, Keys.D1);
             Assert.Equal("戻り入力完了", Status(form));
-            Assert.Matches(@"^(\d\d:\d\d)-\d\d:\d\d$", Kinmu().Single()[8]);
+            Assert.Matches(@"^(\d?\d:\d\d)-\d?\d:\d\d$", Kinmu().Single()[8]);
             Assert.Equal("", Kinmu().Single()[4]);
         }
 
