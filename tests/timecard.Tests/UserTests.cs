@@ -108,10 +108,7 @@ namespace timecard.Tests
         {
             Kiosk.Fresh();
             Kiosk.Write("meibo.txt", Taro, Jiro, Saburo);
-            string log = Path.Combine(Kiosk.Temp, "iexplore.log"), xls = Path.Combine(Kiosk.Temp, "users.xls");
-            File.Delete(log);
-            Environment.SetEnvironmentVariable("IEXPLORE_LOG", log);
-            Environment.SetEnvironmentVariable("PATH", Path.Combine(Top, "stubs", "iexplore") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            string log = Browser(), xls = Path.Combine(Kiosk.Temp, "users.xls");
             var f = OpenMeibo(Kiosk.Start());
             var dw = (Sybase.DataWindow.DataWindowControl)Ui.Field(f, "dw_meibo");
             Func<string[]> names = () => Ui.Do(() => Enumerable.Range(1, dw.RowCount).Select(i => dw.GetItemString(i, "姓")).ToArray());
@@ -137,6 +134,53 @@ namespace timecard.Tests
             var sheet = new HSSFWorkbook(File.OpenRead(xls)).GetSheetAt(0);
             Assert.Equal(new[] { "4 鈴木 写真なし", "1 山田 なし", "2 佐藤 写真あり" },
                 Enumerable.Range(1, 3).Select(i => sheet.GetRow(i)).Select(r => r.GetCell(0) + " " + r.GetCell(1) + " " + r.GetCell(4)));
+        }
+
+        // Review 10 and 15: after 削除 the row keeping the focus takes the birth date; 地図 escapes a
+        // character missing from utf8.txt (籠) from its own UTF-8 bytes.
+        [Fact]
+        public void User_management_edits_the_focused_row_after_a_delete_and_maps_any_address()
+        {
+            Kiosk.Fresh();
+            Kiosk.Write("meibo.txt", Taro, Jiro, "4\t鈴木\t三郎\tSU\t\t\t1\t0\t\t\t360-0846\t埼玉県熊谷市籠原南\t\t");
+            string log = Browser();
+            var f = OpenMeibo(Kiosk.Start());
+            var dw = (Sybase.DataWindow.DataWindowControl)Ui.Field(f, "dw_meibo");
+            var g = (DataGridView)Ui.Field(dw, "g");
+            Ui.Click(f, "b_sakujo");
+            Ui.Start(() => g.CurrentCell = g["生年月日", 0]);
+            var date = Ui.WaitFor<F_input_date>();
+            Ui.Do(() => { Nud(date, "nud_nen").Value = 1990; Nud(date, "nud_tuki").Value = 4; Nud(date, "nud_hi").Value = 15; });
+            Ui.Answer<F_input_date>("b_ok");
+            Assert.True(Ui.Until(() => dw.GetItemString(1, "姓") == "佐藤" && dw.GetItemString(1, "生年月日") == new DateTime(1990, 4, 15).ToShortDateString()));
+            Ui.Do(() => dw.SetRow(2));
+            Ui.Click(f, "b_map");
+            Assert.Equal("http://maps.google.co.jp/maps?q=" + Uri.EscapeDataString("埼玉県熊谷市") + "%e7%b1%a0" + Uri.EscapeDataString("原南") + "&iwloc=A&hl=ja", File.ReadAllText(log).Trim());
+        }
+
+        // Review 7: a member file that cannot be read is reported, and ﾕｰｻﾞ登録 closes without
+        // overwriting it.
+        [Fact]
+        public void F7_refuses_a_member_file_it_cannot_read()
+        {
+            Kiosk.Fresh();
+            Kiosk.Write("meibo.txt", Taro, "x\t佐藤\t次郎");
+            var form = Kiosk.Start();
+            Ui.Key(form, Keys.F1);
+            Ui.Start(() => Ui.Key(form, Keys.F7));
+            Assert.Equal("名簿ファイル(meibo.txt)が読めません。", Ui.MessageBoxText());
+            Assert.True(Ui.Until(() => !Application.OpenForms.OfType<F_meibo_shousai>().Any()));
+            Assert.Equal(new[] { Taro, "x\t佐藤\t次郎" }, Kiosk.Read("meibo.txt"));
+        }
+
+        // The browser stand-in on PATH, recording to the returned log.
+        static string Browser()
+        {
+            string log = Path.Combine(Kiosk.Temp, "iexplore.log");
+            File.Delete(log);
+            Environment.SetEnvironmentVariable("IEXPLORE_LOG", log);
+            Environment.SetEnvironmentVariable("PATH", Path.Combine(Top, "stubs", "iexplore") + ":" + Environment.GetEnvironmentVariable("PATH"));
+            return log;
         }
 
         static readonly string Top = Path.GetDirectoryName(Path.GetDirectoryName(Kiosk.Root));

@@ -261,9 +261,12 @@ namespace timecard
                 char[] delimiterChars = { '\t'};
                 s_wk = in_rec.Split(delimiterChars);
 
-                // Every line must contain a tab, or s_wk[1] throws. A key that appears again
-                // overwrites the earlier value.
-                Utf8Table[s_wk[0]] = s_wk[1];
+                // A line without a tab is skipped. A key that appears again overwrites the earlier
+                // value.
+                if (s_wk.Length > 1)
+                {
+                    Utf8Table[s_wk[0]] = s_wk[1];
+                }
             }
             in_sr.Close();
         }
@@ -293,9 +296,14 @@ namespace timecard
             string wx;
             for (i = 0; i < wid.Length; i++)
             {
-                // Every character of the address, after the digit conversion above, must have an
-                // entry in Utf8Table. A missing entry returns null, and the next line then throws.
+                // Each character of the address, after the digit conversion above, is looked up in
+                // Utf8Table. One missing from it is escaped from its own UTF-8 bytes.
                 wx = (string)Utf8Table[wid.Substring(i, 1)];
+                if (wx == null)
+                {
+                    odata = odata + HttpUtility.UrlEncode(wid.Substring(i, 1));
+                    continue;
+                }
 
                 // Each table value must hold at least six characters. They are split into three
                 // two-character groups, each prefixed with "%", so one address character becomes
@@ -325,6 +333,7 @@ namespace timecard
             }
             catch
             {
+                MessageBox.Show("名簿ファイル(meibo.txt)が読めません。", "*ERR*");
             }
             if (dw_meibo.RowCount > 0)
             {
@@ -383,8 +392,8 @@ namespace timecard
             del_sw = true;
             dw_meibo.DeleteRow(CaptureForm.row);
             del_sw = false;
-            // row 0 stops RowFocusChanged from deselecting a row number that no longer exists.
-            CaptureForm.row = 0;
+            // The row that keeps the focus is taken, as RowFocusChanged did not run for it.
+            CaptureForm.row = dw_meibo.CurrentRow;
             b_kakutei.Enabled = true;
             b_torikesi.Enabled = true;
             // Delete stays disabled until the change is committed or cancelled.
@@ -408,7 +417,8 @@ namespace timecard
             // meibo_id is kept so that the same record can be reselected after a sort.
             meibo_id = dw_meibo.GetItemDecimal(wk_row, "id");
 
-            b_sakujo.Enabled = true;
+            // Delete stays disabled while a change waits for 確定 or 取消.
+            b_sakujo.Enabled = !b_kakutei.Enabled;
             // The map button is enabled only when the address is non-null and non-empty.
             b_map.Enabled = false;
             if (!dw_meibo.IsItemNull(wk_row, "住所") &&
@@ -637,6 +647,7 @@ namespace timecard
             // q carries the percent-escaped address built by utf_8_henkan.
             p.StartInfo.Arguments = "http://maps.google.co.jp/maps?q=" + str + "&iwloc=A&hl=ja";
             p.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Normal;
+            using (p)
             {
                 // WaitForExit blocks this form until the browser process ends. The form stays
                 // minimized until then.

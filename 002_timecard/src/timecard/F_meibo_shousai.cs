@@ -125,14 +125,18 @@ namespace timecard
             // button1_Click resets it to 0.
             CaptureForm.rtcode = 1;
 
-            // Any import failure, such as a missing file, is swallowed. The grid then starts
-            // empty, and a new record still gets id 1.
+            // meibo.txt is made empty at start (file_kakunin), so an empty one gives id 1. A file
+            // that cannot be read is reported and the form closes, or 確定 would overwrite every
+            // other member with this one alone.
             try
             {
                 dw_meibo_shousai.ImportFile(CaptureForm.path_data + "\\meibo.txt", Sybase.DataWindow.FileSaveAsType.Text);
             }
             catch
             {
+                MessageBox.Show("名簿ファイル(meibo.txt)が読めません。", "*ERR*");
+                Close();
+                return;
             }
 
             if (CaptureForm.tuika_sw == 1)
