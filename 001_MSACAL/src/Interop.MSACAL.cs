@@ -403,9 +403,10 @@ namespace MSACAL
 				Monitor.Enter(this);
 				try
 				{
-					// count is read once. The loop never uses it again after a RemoveAt, because
-					// it returns straight away.
-					int count = m_aEventSinkHelpers.Count;
+					// count is read once; the list is null before the first add and after the last
+					// remove, which counts as empty. The loop never uses it again after a RemoveAt,
+					// because it returns straight away.
+					int count = (m_aEventSinkHelpers != null) ? m_aEventSinkHelpers.Count : 0;
 					for (int i = 0; i < count; i++)
 					{
 						DCalendarEvents_SinkHelper dCalendarEvents_SinkHelper = (DCalendarEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -465,7 +466,7 @@ namespace MSACAL
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers != null) ? m_aEventSinkHelpers.Count : 0;
 					for (int i = 0; i < count; i++)
 					{
 						DCalendarEvents_SinkHelper dCalendarEvents_SinkHelper = (DCalendarEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -517,7 +518,7 @@ namespace MSACAL
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers != null) ? m_aEventSinkHelpers.Count : 0;
 					for (int i = 0; i < count; i++)
 					{
 						DCalendarEvents_SinkHelper dCalendarEvents_SinkHelper = (DCalendarEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -569,7 +570,7 @@ namespace MSACAL
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers != null) ? m_aEventSinkHelpers.Count : 0;
 					for (int i = 0; i < count; i++)
 					{
 						DCalendarEvents_SinkHelper dCalendarEvents_SinkHelper = (DCalendarEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -621,7 +622,7 @@ namespace MSACAL
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers != null) ? m_aEventSinkHelpers.Count : 0;
 					for (int i = 0; i < count; i++)
 					{
 						DCalendarEvents_SinkHelper dCalendarEvents_SinkHelper = (DCalendarEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -673,7 +674,7 @@ namespace MSACAL
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers != null) ? m_aEventSinkHelpers.Count : 0;
 					for (int i = 0; i < count; i++)
 					{
 						DCalendarEvents_SinkHelper dCalendarEvents_SinkHelper = (DCalendarEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -725,7 +726,7 @@ namespace MSACAL
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers != null) ? m_aEventSinkHelpers.Count : 0;
 					for (int i = 0; i < count; i++)
 					{
 						DCalendarEvents_SinkHelper dCalendarEvents_SinkHelper = (DCalendarEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -777,7 +778,7 @@ namespace MSACAL
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers != null) ? m_aEventSinkHelpers.Count : 0;
 					for (int i = 0; i < count; i++)
 					{
 						DCalendarEvents_SinkHelper dCalendarEvents_SinkHelper = (DCalendarEvents_SinkHelper)m_aEventSinkHelpers[i];
@@ -830,7 +831,7 @@ namespace MSACAL
 				Monitor.Enter(this);
 				try
 				{
-					int count = m_aEventSinkHelpers.Count;
+					int count = (m_aEventSinkHelpers != null) ? m_aEventSinkHelpers.Count : 0;
 					for (int i = 0; i < count; i++)
 					{
 						DCalendarEvents_SinkHelper dCalendarEvents_SinkHelper = (DCalendarEvents_SinkHelper)m_aEventSinkHelpers[i];

@@ -54,7 +54,7 @@ using System;
 			HandleContainer.gchNumberOfCards = System.Runtime.InteropServices.GCHandle.Alloc(numberOfCards, System.Runtime.InteropServices.GCHandleType.Pinned);
 			if(!FeliCaDllWrapperBasicClass.PollingAndGetCardInformation(ref polling, ref numberOfCards[0], ref ci))
 			{
-				ErrorRoutine();
+				// カードなし等でポーリング失敗：リーダは開いたまま（get_card_id_end で閉じる）
 				return 3;
 			}
 			for(int i=0;i<8;i++){

@@ -46,6 +46,7 @@ namespace timecard.Tests
             int clicks = 0;
             short cancelled = 0;
             DCalendarEvents_ClickEventHandler onClick = () => clicks++;
+            events.Click -= onClick;    // never added: nothing to remove
             events.Click += onClick;
             events.BeforeUpdate += (ref short c) => c = 1;
             Assert.Equal(typeof(DCalendarEvents).GUID, container.Asked);

@@ -94,6 +94,10 @@ namespace timecard.Tests
             Assert.Equal("08:00", Worked(main, "2026/12/01 22:00:00", "2026/12/02 06:00:00"));
             Assert.Equal("46:00", Worked(main, "2026/12/01 09:00:00", "2026/12/03 09:00:00"));
             Assert.Equal("0", Worked(main, "2026/12/01 18:00:00", "2026/12/01 09:00:00"));
+            // A shift ending at midnight: 00:00 is the start of its date (not 24:00), in both copies of the sum.
+            string t = "";
+            new TimeCardService().keika_jikan("2026/12/01 22:00:00", "2026/12/02 00:00:00", ref t);
+            Assert.Equal(new[] { "02:00", "02:00" }, new[] { Worked(main, "2026/12/01 22:00:00", "2026/12/02 00:00:00"), t });
             Assert.Equal("", Worked(main, "2026/12/01 09:00:00", ""));
         }
     }

@@ -422,6 +422,7 @@ namespace timecard
 			this.b_close.Text = resources.GetString("b_close.Text");
 			this.b_close.TextAlign = ((System.Drawing.ContentAlignment)(resources.GetObject("b_close.TextAlign")));
 			this.b_close.Visible = ((bool)(resources.GetObject("b_close.Visible")));
+			this.b_close.Click += new System.EventHandler(this.b_close_Click);
 			// 
 			// dw_kinmu
 			// 
@@ -439,6 +440,7 @@ namespace timecard
 			this.dw_kinmu.TabIndex = ((int)(resources.GetObject("dw_kinmu.TabIndex")));
 			this.dw_kinmu.Text = resources.GetString("dw_kinmu.Text");
 			this.dw_kinmu.Visible = ((bool)(resources.GetObject("dw_kinmu.Visible")));
+			this.dw_kinmu.MouseDown += new System.Windows.Forms.MouseEventHandler(this.dw_kinmu_MouseDown);
 			// 
 			// F_kinmu
 			// 
@@ -582,11 +584,15 @@ namespace timecard
 						}
 						list.Add(wk_str);
 					}
-					dw_kinmu.SaveAs(sfd.FileName,FileSaveAsType.Excel);
-					// Puts the original values back after saving. A null value comes back as "".
-					for(int i=1;i<=dw_kinmu.RowCount;i++){
-						dw_kinmu.SetItemString(i,"終了確認",list[i-1].ToString());
-					}					
+					try{
+						dw_kinmu.SaveAs(sfd.FileName,FileSaveAsType.Excel);
+					}finally{
+						// Puts the original values back after saving, also when the save fails. A null
+						// value comes back as "".
+						for(int i=1;i<=dw_kinmu.RowCount;i++){
+							dw_kinmu.SetItemString(i,"終了確認",list[i-1].ToString());
+						}
+					}
 					
 					confirmationMessenger.kakunin_msg_hyouji("エクセルファイル書出し完了!!");
 				}catch{

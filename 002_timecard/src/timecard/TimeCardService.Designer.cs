@@ -120,7 +120,7 @@ namespace timecard
 		if(t2.ToLocalTime().Equals("00:00:00")){
 			tt2 = CaptureForm.SecondsPerDay;
 		}else{
-			tt2 = t2.Hour * 60 * 60 +  t2.Minute * 60 +  t2.Second - CaptureForm.DayStartTime.Hour * 60 * 60 +  CaptureForm.DayStartTime.Minute * 60 +  CaptureForm.DayStartTime.Second;
+			tt2 = t2.Hour * 60 * 60 +  t2.Minute * 60 +  t2.Second - (CaptureForm.DayStartTime.Hour * 60 * 60 +  CaptureForm.DayStartTime.Minute * 60 +  CaptureForm.DayStartTime.Second);
 		}
 		if(d == 0){
 			// 日またがりなし
@@ -222,7 +222,7 @@ namespace timecard
 
 			wk_cnt = atai.IndexOf("@",0);
 			wk_cnt2 = atai.LastIndexOf("@");
-			if(wk_cnt == wk_cnt2 && wk_cnt > 1){
+			if(wk_cnt == wk_cnt2 && wk_cnt > 0){
 				return true;
 			}else{
 				return false;
@@ -411,13 +411,17 @@ namespace timecard
 	}
 	public bool get_registory(string key, string item, ref string atai)
 	{
+		Microsoft.Win32.RegistryKey rk = null;
 		try{
-			Microsoft.Win32.RegistryKey rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(key);
+			rk = Microsoft.Win32.Registry.LocalMachine.OpenSubKey(key);
 		// 値を取得
 			atai  = rk.GetValue(item).ToString();
-			rk.Close();
 			}catch(Exception){
 				return false;
+			}finally{
+				if(rk != null){
+					rk.Close();
+				}
 			}
 		return true;
 	}
