@@ -134,25 +134,32 @@ namespace timecard.Tests
         }
 
         // Issue 6: with the break 12:00–13:00 and the 30-minute unit on (as F_keisan_jouken saves them),
-        // 09:10–18:20 counts 09:30–18:00 less the break.
+        // 09:10–18:20 counts 09:30–18:00 less the break; a fixed end of 0:00 (the day's end) cuts
+        // nothing off it. With the break off, two midnights take no break off the middle day.
         [Fact]
         public void Worked_time_rounds_to_the_unit_and_leaves_out_the_break()
         {
-            Kiosk.Fresh();
-            var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Drabelor\timecard");
-            foreach (var v in new[] { "kaisi_jikan=09:00:00", "owari_jikan=18:00:00", "kyuukei_kaisi=12:00:00", "kyuukei_owari=13:00:00",
-                "tanni=1800", "kaisi_jikan_sw=0", "owari_jikan_sw=0", "kyuukei_sw=1", "tanni_sw=1", "ntp_kubun=1" })
-                key.SetValue(v.Split('=')[0], v.Split('=')[1]);
-            key.Close();
-            var form = Kiosk.Start();
-            var worked = Ui.Do(() => { string s = ""; form.keika_jikan("2026/12/14 09:10:00", "2026/12/14 18:20:00", ref s); return s; });
-            Assert.Equal("07:30", worked);
+            foreach (var c in new[] { "owari_jikan=18:00:00,owari_jikan_sw=0,kyuukei_sw=1|2026/12/14 09:10:00|2026/12/14 18:20:00|07:30",
+                "owari_jikan=00:00:00,owari_jikan_sw=1,kyuukei_sw=1|2026/12/14 09:10:00|2026/12/14 18:20:00|07:30",
+                "owari_jikan=18:00:00,owari_jikan_sw=0,kyuukei_sw=0|2026/12/14 09:00:00|2026/12/16 09:00:00|48:00" })
+            {
+                var f = c.Split('|');
+                Kiosk.Fresh();
+                var key = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(@"SOFTWARE\Drabelor\timecard");
+                foreach (var v in new[] { "kaisi_jikan=09:00:00", "kyuukei_kaisi=12:00:00", "kyuukei_owari=13:00:00",
+                    "tanni=1800", "kaisi_jikan_sw=0", "tanni_sw=1", "ntp_kubun=1" }.Concat(f[0].Split(',')))
+                    key.SetValue(v.Split('=')[0], v.Split('=')[1]);
+                key.Close();
+                var form = Kiosk.Start();
+                var worked = Ui.Do(() => { string s = ""; form.keika_jikan(f[1], f[2], ref s); return s; });
+                Assert.Equal(f[3], worked);
+            }
         }
 
         // A key pressed without waiting: what it starts may open a modal dialog.
         static void Press(Form f, Keys k) { Ui.Start(() => Ui.Key(f, k)); }
 
-        // The status line; the clock's next tick (within a second) clears it.
+        // The status line; the clock's second tick (within two seconds) clears it.
         static string Status(Form f) { return Ui.Do(() => ((Label)Ui.Field(f, "l_status")).Text); }
 
         static string[][] Kinmu() { return Kiosk.Read("kinmu.txt").Select(l => l.Split('\t')).ToArray(); }

@@ -76,20 +76,63 @@ namespace timecard.Tests
             Assert.Empty(Directory.GetFiles(Kiosk.Temp));
         }
 
-        // J20: a manager with 転送有 "2": an entry takes a still into temp/ and the manager's
-        // notice names it.
+        // J20: a manager with 転送有 "2", also after one with "1": an entry takes a still into
+        // temp/ and the photo manager's notice names it.
         [Fact]
         public void An_entry_with_a_photo_manager_saves_a_jpg_named_in_the_notice()
+        {
+            foreach (var address in new[] { new[] { "boss@example.com\t2" }, new[] { "first@example.com\t1", "boss@example.com\t2" } })
+            {
+                Kiosk.Fresh();
+                Kiosk.Write("meibo.txt", Yamada);
+                Kiosk.Write("address.txt", address);
+                var form = Kiosk.Start();
+                Ui.Key(form, Keys.F1);
+                Ui.Key(form, Keys.D1);
+                Assert.True(Ui.Until(() => Notices().Length == address.Length));
+                var jpg = Files("*.jpg").Single();
+                Assert.Single(Notices(), n => n.TrimEnd().EndsWith(jpg + ",boss@example.com"));
+            }
+        }
+
+        // J20 with a frame slower than timer5's one-second tick (the camera taken away until then):
+        // the entry is still recorded once the still is in.
+        [Fact]
+        public void A_frame_slower_than_a_tick_still_records_the_entry()
         {
             Kiosk.Fresh();
             Kiosk.Write("meibo.txt", Yamada);
             Kiosk.Write("address.txt", "boss@example.com\t2");
             var form = Kiosk.Start();
+            var field = typeof(CaptureForm).GetField("dsCapture1", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            var camera = field.GetValue(form);
+            field.SetValue(form, null);
             Ui.Key(form, Keys.F1);
             Ui.Key(form, Keys.D1);
+            Thread.Sleep(1500);
+            field.SetValue(form, camera);
             Assert.True(Ui.Until(() => Notices().Length == 1));
+            Assert.Single(Kiosk.Read("kinmu.txt"));
+        }
+
+        // J19 by closing the window with a photo manager and someone present without a 転送有:
+        // after "yes" the record is closed, a still is taken and the closing report names it.
+        [Fact]
+        public void Closing_the_window_with_a_photo_manager_queues_the_report_with_the_still()
+        {
+            Kiosk.Fresh();
+            Kiosk.Write("meibo.txt", "1\t山田\t太郎\tYA\t\t\t\tなし\t\t\t\t\t\t");
+            Kiosk.Write("address.txt", "boss@example.com\t2");
+            Present();
+            var form = Kiosk.Start();
+            Ui.Start(form.Close);
+            Ui.Answer<F_msg>("b_ok");
+            Assert.True(Ui.Until(() => form.IsDisposed));
+            Assert.Equal("0", Kiosk.Read("kinmu.txt").Single().Split('\t')[5]);
             var jpg = Files("*.jpg").Single();
-            Assert.EndsWith(jpg + ",boss@example.com", Notices()[0].TrimEnd());
+            Assert.True(Ui.Until(() => Notices().Length == 1));
+            Assert.StartsWith("勤務終了報告,", Notices()[0]);
+            Assert.Contains(jpg + " ", Notices()[0]);
         }
 
         // J20 by the person's own 転送有 "2" (the manager's is "1"): the still goes with the

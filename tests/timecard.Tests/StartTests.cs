@@ -1,4 +1,6 @@
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
 using Xunit;
 
 namespace timecard.Tests
@@ -33,6 +35,20 @@ namespace timecard.Tests
             Assert.Equal(new[] { "1\t山田\t太郎\t2026/12/01 09:00:00\t2026/12/01 18:00:00\t1\t08:00\t\t" }, Kiosk.Read("kinmu.txt"));
             Assert.Equal(new[] { "1\t山田\t太郎\t2026/11/30 09:00:00\t2026/11/30 18:00:00\t1\t08:00\t1\t10:00-11:00" }, Kiosk.Read("kinmu202611.txt"));
             Assert.Single(Kiosk.Read("kinmu202610.txt"));
+        }
+
+        // J1: a kinmu.txt that cannot be read (here a line without a number for id) is reported
+        // and the program ends, so no entry can overwrite the file.
+        [Fact]
+        public void An_unreadable_kinmu_txt_is_reported_and_left_as_it_is()
+        {
+            Kiosk.Fresh();
+            Kiosk.Write("kinmu.txt", "1\t山田\t太郎\t2026/12/01 09:00:00\t\t\t\t\t", "x\t佐藤\t花子\t2026/12/01 09:00:00\t\t\t\t\t");
+            var before = Kiosk.Read("kinmu.txt");
+            Ui.Start(() => Kiosk.Start());
+            Assert.StartsWith("kinmu.txtを読み込めません。", Ui.MessageBoxText());
+            Assert.True(Ui.Until(() => !Application.OpenForms.OfType<CaptureForm>().Any()));
+            Assert.Equal(before, Kiosk.Read("kinmu.txt"));
         }
     }
 }

@@ -633,8 +633,8 @@ namespace timecard
         #region 独自メソッド
 
         /// <summary>
-        /// Sets the mail switches. mail_sw: some manager address has 転送有 above "0". pic_sw: that
-        /// first match is "2", meaning with photo. mail_sw2: some person has forwarding on.
+        /// Sets the mail switches. mail_sw: some manager address has 転送有 above "0". pic_sw: some
+        /// such address is "2", meaning with photo. mail_sw2: some person has forwarding on.
         /// </summary>
         public void mail_umu_kakunin()
         {
@@ -656,9 +656,12 @@ namespace timecard
                             pic_sw = 1;
                         }
                         mail_sw = 1;
-                        // Only the first active manager row decides pic_sw. Later rows with "2"
-                        // are not looked at.
-                        break;
+                        // Any active manager row with "2" sets pic_sw, so the search stops only
+                        // at one.
+                        if (pic_sw == 1)
+                        {
+                            break;
+                        }
                     }
                 }
             }
@@ -689,7 +692,7 @@ namespace timecard
                 if (a > 0)
                 {
                     mail_name = dw_zaiseki.GetItemString(i, "name");
-                    if (ds_meibo.GetItemString(a, "転送有").CompareTo("0") > 0)
+                    if (ds_meibo.IsItemNull(a, "転送有") == false && ds_meibo.GetItemString(a, "転送有").CompareTo("0") > 0)
                     {
                         return 1;
                     }
@@ -1073,8 +1076,13 @@ namespace timecard
                 }
                 while (wk_ctr > 0);
             }
-            catch
+            catch (Exception ex)
             {
+                // Going on with an empty ds_kinmu would overwrite kinmu.txt at the next entry.
+                MessageBox.Show("kinmu.txtを読み込めません。終了します。" + System.Environment.NewLine + ex.Message, "*ERR*");
+                this.Dispose();
+                Application.Exit();
+                return;
             }
 
             kinmu_ctr = ds_kinmu.RowCount;
@@ -1136,9 +1144,12 @@ namespace timecard
             // of 2 keeps it visible for about two ticks.
             if (msg_ctr > 0)
             {
-                l_status.Text = "";
-                l_status.Visible = false;
                 msg_ctr--;
+                if (msg_ctr == 0)
+                {
+                    l_status.Text = "";
+                    l_status.Visible = false;
+                }
             }
 
             // 17-digit millisecond timestamp, yyyyMMddHHmmssfff. It is used as the base name of
@@ -1296,10 +1307,10 @@ namespace timecard
             if (bell_sw == 1)
             {
                 Beep(300, 70);
-                // After an entry the beep stays on. b_esc and a name selection during card
-                // registration set it to 0 to silence the next one.
-                bell_sw = 1;
             }
+            // After an entry the beep is on again. b_esc and a name selection during card
+            // registration set it to 0 to silence the next one.
+            bell_sw = 1;
             timer1.Enabled = true;
             this.Activate();
         }
@@ -1830,6 +1841,8 @@ namespace timecard
                         wk_types = "7";
                     }
                 }
+                wk_reg1.Close();
+                wk_reg2.Close();
 
                 Microsoft.Win32.RegistryKey wk_reg3 = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(reg_name3);
                 Microsoft.Win32.RegistryKey wk_reg4 = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(reg_name4);
@@ -1843,17 +1856,16 @@ namespace timecard
                 {
                     wk_reg3.SetValue("Type", "NTP");
                     wk_reg4.SetValue("SpecialPollInterval", 86400);
-                    wk_reg4.Close();
                 }
 
                 if (ntp_kubun == "7")
                 {
                     wk_reg3.SetValue("Type", "NTP");
                     wk_reg4.SetValue("SpecialPollInterval", 604800);
-                    wk_reg4.Close();
                 }
 
                 wk_reg3.Close();
+                wk_reg4.Close();
             }
             catch
             {
@@ -2708,9 +2720,9 @@ namespace timecard
                         ds_kinmu.SetItemString(row1, "経過時間", wk_keika_jikan);
 
                         int x;
-                        if (ds_kinmu.IsItemNull(row1, "外出") == false)
+                        if (ds_kinmu.IsItemNull(row1, "外出詳細") == false)
                         {
-                            wk_gaishutu = ds_kinmu.GetItemString(row1, "外出");
+                            wk_gaishutu = ds_kinmu.GetItemString(row1, "外出詳細");
                         }
                         else
                         {
@@ -2722,7 +2734,7 @@ namespace timecard
                         {
                             if (wk_gaishutu.Substring(x, 1) == "-")
                             {
-                                ds_kinmu.SetItemString(row1, "外出", wk_gaishutu + nitiji.Hour.ToString("00") + ":" + nitiji.Minute.ToString("00"));
+                                ds_kinmu.SetItemString(row1, "外出詳細", wk_gaishutu + nitiji.Hour.ToString("00") + ":" + nitiji.Minute.ToString("00"));
                             }
                         }
 
@@ -3182,7 +3194,7 @@ namespace timecard
 
             kyuukei_kaisi_s = (kyuukei_kaisi.Hour * 60 * 60) + (kyuukei_kaisi.Minute * 60) + kyuukei_kaisi.Second;
 
-            if (kyuukei_owari == DayStartTime)
+            if (kyuukei_owari.TimeOfDay == DayStartTime.TimeOfDay)
             {
                 kyuukei_owari_s = SecondsPerDay;
             }
@@ -3191,7 +3203,7 @@ namespace timecard
                 kyuukei_owari_s = (kyuukei_owari.Hour * 60 * 60) + (kyuukei_owari.Minute * 60) + kyuukei_owari.Second;
             }
 
-            if (owari_jikan == DayStartTime)
+            if (owari_jikan.TimeOfDay == DayStartTime.TimeOfDay)
             {
                 owari_jikan_s = SecondsPerDay;
             }
@@ -3440,8 +3452,8 @@ namespace timecard
             if (bell_sw == 1)
             {
                 Beep(300, 70);
-                bell_sw = 1;
             }
+            bell_sw = 1;
 
             this.Activate();
         }
@@ -3787,12 +3799,20 @@ namespace timecard
         private void CaptureForm_Closed(object sender, EventArgs e)
         {
             end_shori();
+            // Closed by the window's button, the form goes before timer5 ticks, so the still is
+            // waited for here and the end report queued at once.
+            if (shori_kubun == "end_shori")
+            {
+                timerThread.Join();
+                timer5.Enabled = false;
+                input_shori();
+            }
         }
 
         /// <summary>
         /// Worked seconds for a shift that spans d midnights. For d greater than 1, each full
-        /// middle day adds 86400 minus one break. Example: break 12:00–13:00 adds 82800 per middle
-        /// day.
+        /// middle day adds 86400 minus one break when the break is on. Example: break 12:00–13:00
+        /// adds 82800 per middle day.
         /// </summary>
         public int kinmu_keisan(int d, System.DateTime t1, System.DateTime t2)
         {
@@ -3810,7 +3830,7 @@ namespace timecard
             {
                 // The end is measured from DayStartTime, so on a same-day shift it stays on the
                 // same scale as the start.
-                wk_end = (t2.Hour * 60 * 60) + (t2.Minute * 60) + t2.Second - (DayStartTime.Hour * 60 * 60) + (DayStartTime.Minute * 60) + DayStartTime.Second;
+                wk_end = (t2.Hour * 60 * 60) + (t2.Minute * 60) + t2.Second - ((DayStartTime.Hour * 60 * 60) + (DayStartTime.Minute * 60) + DayStartTime.Second);
             }
 
             if (d == 0)
@@ -3825,7 +3845,12 @@ namespace timecard
                 int wk_kyuukei_jikan;
                 if (d > 1)
                 {
-                    if (kyuukei_kaisi_s < kyuukei_owari_s)
+                    if (kyuukei_sw != "1")
+                    {
+                        // Without the break on, no break is taken off, as in jikan_keisan.
+                        wk_kyuukei_jikan = 0;
+                    }
+                    else if (kyuukei_kaisi_s < kyuukei_owari_s)
                     {
                         wk_kyuukei_jikan = kyuukei_owari_s - kyuukei_kaisi_s;
                     }
@@ -4390,7 +4415,7 @@ namespace timecard
 
         /// <summary>
         /// Polls every second for the capture worker. Once a frame is in, it runs input_shori one
-        /// time and re-arms the wait flag.
+        /// time and re-arms the wait flag. Until then shori_kubun is kept for input_shori.
         /// </summary>
         private void timer5_Tick(object sender, EventArgs e)
         {
@@ -4399,8 +4424,8 @@ namespace timecard
                 timer5.Enabled = false;
                 input_shori();
                 wait_sw = 1;
+                shori_kubun = "";
             }
-            shori_kubun = "";
         }
 
         private void m_外出有無_Click(object sender, EventArgs e)
