@@ -151,8 +151,9 @@ namespace timecard.Tests
                     key.SetValue(v.Split('=')[0], v.Split('=')[1]);
                 key.Close();
                 var form = Kiosk.Start();
-                var worked = Ui.Do(() => { string s = ""; form.keika_jikan(f[1], f[2], ref s); return s; });
-                Assert.Equal(f[3], worked);
+                // F_card's recompute sums through TimeCardService's copy: both give the same.
+                var worked = Ui.Do(() => { string s = "", t = ""; form.keika_jikan(f[1], f[2], ref s); new TimeCardService().keika_jikan(f[1], f[2], ref t); return s + " " + t; });
+                Assert.Equal(f[3] + " " + f[3], worked);
             }
         }
 

@@ -132,7 +132,10 @@ namespace timecard
 
 			// ２日以上のとき
 			if(d > 1){
-				if(CaptureForm.kyuukei_kaisi_s < CaptureForm.kyuukei_owari_s){
+				if(CaptureForm.kyuukei_sw != "1"){
+					// 休憩時間なしのときは引かない（jikan_keisan と同じ）
+					wk_kyuukei_jikan = 0;
+				}else if(CaptureForm.kyuukei_kaisi_s < CaptureForm.kyuukei_owari_s){
 					wk_kyuukei_jikan = CaptureForm.kyuukei_owari_s - CaptureForm.kyuukei_kaisi_s;
 				}else{
 					wk_kyuukei_jikan = CaptureForm.SecondsPerDay - CaptureForm.kyuukei_kaisi_s;
