@@ -105,6 +105,7 @@ namespace timecard.Tests
             Ui.Do(() => soto.Checked = false);
             Ui.Do(() => Ui.Call(card, "dw_kinmu_all_MouseDown", all, new MouseEventArgs(MouseButtons.Left, 1, 85, 100, 0)));
             Assert.False(Ui.Do(() => soto.Checked));
+            Assert.Equal(2, Ui.Do(() => all.RowCount)); // the 外出 box reloaded the month chosen
             Ui.Key(card, Keys.Escape);
             Assert.True(Ui.Do(() => card.Visible));
             Ui.Click(card, "b_close");
@@ -140,6 +141,27 @@ namespace timecard.Tests
             Assert.Equal(new[] { "0", "" }, new[] { nov[1][5], nov[1][6] });
             Assert.Equal("09:00", Text(Dw(card, "dw_kinmu_all"), "t_jikan_goukei"));
             Assert.Equal("09:00", Item(Dw(card, "dw_kinmu"), 1, "時間"));
+        }
+
+        // On the per-person tab: a person with no rows this month shows zero totals and does not
+        // stop the recompute of the others; a month file that cannot be read is not saved over.
+        [Fact]
+        public void Recompute_from_a_person_without_rows_and_not_over_an_unreadable_month()
+        {
+            var card = Open(Seed());
+            Ui.Key(card, Keys.Down);
+            Assert.Equal("00:00", Text(Dw(card, "dw_kinmu"), "t_jikan_goukei"));
+            Menu(card, "menuItem5");
+            Done("経過時間再計算完了");
+            Assert.Equal("09:00", Kiosk.Read("kinmu.txt")[0].Split('\t')[6]);
+
+            File.AppendAllText(Kiosk.Data("kinmu202611.txt"), "x\t\t\t\t\t\t\t\t\r\n");
+            var nov = Kiosk.Read("kinmu202611.txt");
+            Ui.Do(() => ((ComboBox)Ui.Field(card, "cbx_file")).SelectedItem = "2026/11");
+            CaptureForm.kakunin_msg = "";
+            Menu(card, "menuItem5");
+            Done(CaptureForm.path_data + "\\kinmu202611.txtを読み込めませんでした。");
+            Assert.Equal(nov, Kiosk.Read("kinmu202611.txt"));
         }
 
         // 印刷 on each tab prints its sheet through the printer stand-in.

@@ -155,13 +155,19 @@ namespace timecard
 			this.b_kakutei.Enabled = false;
 		    try 
 		    {
-			// If the file is missing or unreadable, the list stays empty and the window still
-			// opens.
+			// If the file is missing, the list stays empty and the window still opens. A file
+			// that is there but cannot be read (e.g. locked) closes the window, so 確定 cannot
+			// save an empty list over it.
 			dw_address.ImportFile(CaptureForm.path_data + "\\address.txt",
 				Sybase.DataWindow.FileSaveAsType.CustomSeparated) ;
 		    }
 		    catch
 		    {
+			if (System.IO.File.Exists(CaptureForm.path_data + "\\address.txt"))
+			{
+				MessageBox.Show(CaptureForm.path_data + "\\address.txtを読み込めませんでした。" ,"*ERR*" );
+				this.Close();
+			}
 		    }
 		}
 //----------extra clicked　閉じるボタン-----------------
@@ -262,13 +268,17 @@ namespace timecard
 		private void linkLabel1_LinkClicked(object sender, System.Windows.Forms.LinkLabelLinkClickedEventArgs e)
 		{
 			// The window is TopMost, so it is minimized to keep it from covering the help page.
-			// WaitForExit blocks this form until the viewer closes.
+			// WaitForExit blocks this form until the viewer closes; when the page goes to a
+			// browser already running, Start gives no process and there is nothing to wait for.
 			this.WindowState = FormWindowState.Minimized;
 		    System.Diagnostics.Process p = new System.Diagnostics.Process();
 		    p.StartInfo.FileName = CaptureForm.path_html + "\\メール必須条件.html";
 			p.StartInfo.WindowStyle =	System.Diagnostics.ProcessWindowStyle.Maximized;
-		    p.Start();
+		    if (p.Start())
+		    {
 			p.WaitForExit( );
+		    }
+		    p.Dispose();
 			this.WindowState = FormWindowState.Normal;
 		}
 

@@ -34,10 +34,12 @@ namespace timecard
 		public static int row;
 
 		/// <summary>
-		/// The last header sorted by a click, kept so its marker can be hidden when another header
-		/// is clicked.
+		/// The last header of the all-records view sorted by a click, kept so its marker can be
+		/// hidden when another header is clicked.
 		/// </summary>
 		public static string mae_item="";
+		// The staff list's own last sorted column (mae_item is the all-records view's).
+		public static string mae_item_meibo="";
 		public static string sei="";
 		public static string mei="";
 
@@ -69,6 +71,8 @@ namespace timecard
 		private Sybase.DataWindow.DataStore ds_address;
 		// The file of the month shown: recompute saves to it and the 外出 layouts reload it.
 		private string wk_file=CaptureForm.path_data+"\\kinmu.txt";
+		// Set when that file is there but could not be read: recompute then does not save over it.
+		private bool wk_file_ng=false;
 
 		/// <summary>
 		/// 必要なデザイナ変数です。
@@ -698,15 +702,17 @@ namespace timecard
 			catch {
 				MessageBox.Show("err2:"+a.ToString());
 			}
-			// Totals are written after the catch, so a failed build still shows whatever was
-			// summed before the error.
-			dw_kinmu.Modify("t_jikan_goukei.text='"+jikan+"'");
-			dw_kinmu.Modify("t_gaishutu_goukei.text='"+wk_jikan2+"'");
-			dw_kinmu.Modify("t_nissuu.text='"+dw_kinmu.RowCount.ToString()+"'");
-			// Clearing the filter leaves ds_kinmu holding every person's rows again. The recompute
-			// menu walks and saves the whole store.
-			ds_kinmu.SetFilter("");
-			ds_kinmu.Filter();
+			finally {
+				// Totals are written in finally, so a person with no rows (the early return) shows
+				// zero and a failed build still shows whatever was summed before the error.
+				dw_kinmu.Modify("t_jikan_goukei.text='"+jikan+"'");
+				dw_kinmu.Modify("t_gaishutu_goukei.text='"+wk_jikan2+"'");
+				dw_kinmu.Modify("t_nissuu.text='"+dw_kinmu.RowCount.ToString()+"'");
+				// Clearing the filter leaves ds_kinmu holding every person's rows again. The recompute
+				// menu walks and saves the whole store.
+				ds_kinmu.SetFilter("");
+				ds_kinmu.Filter();
+			}
 		}
 		/// <summary>
 		/// Sums hours and time away over dw_kinmu_all as already imported, and sets the heading for
@@ -775,11 +781,14 @@ namespace timecard
 			catch {
 				MessageBox.Show("err2:"+a.ToString());
 			}
-			// wk_jikan1 holds the running total as of the last row that had a duration.
-			dw_kinmu_all.Modify("t_jikan_goukei.text='"+wk_jikan1+"'");
-			dw_kinmu_all.Modify("t_gaishutu_goukei.text='"+wk_jikan2+"'");
-			dw_kinmu_all.Modify("t_nissuu.text='"+dw_kinmu_all.RowCount.ToString()+"'");
-			midasi_henkou();
+			finally {
+				// Also run for a month with no rows (the early return).
+				// wk_jikan1 holds the running total as of the last row that had a duration.
+				dw_kinmu_all.Modify("t_jikan_goukei.text='"+wk_jikan1+"'");
+				dw_kinmu_all.Modify("t_gaishutu_goukei.text='"+wk_jikan2+"'");
+				dw_kinmu_all.Modify("t_nissuu.text='"+dw_kinmu_all.RowCount.ToString()+"'");
+				midasi_henkou();
+			}
 		}
 		/// <summary>
 		/// Sums time away from a comma-separated list of "start-end" pairs. Example:
@@ -844,8 +853,8 @@ namespace timecard
 			try {
 				a	= 1;
 				try {
-					// Each import has its own empty catch, so a missing file leaves that list
-					// empty and loading goes on.
+					// Each import has its own catch, so a missing file leaves that list empty and
+					// loading goes on; a kinmu file that is there but unreadable sets wk_file_ng.
 					dw_meibo_list.ImportFile(CaptureForm.path_data+"\\meibo.txt",FileSaveAsType.Text);
 					dw_meibo_list.SetSort("id");
 					dw_meibo_list.Sort();
@@ -857,6 +866,7 @@ namespace timecard
 					ds_kinmu.ImportFile(CaptureForm.path_data+"\\kinmu.txt",FileSaveAsType.Text);
 				}
 				catch {
+					wk_file_ng	= File.Exists(wk_file);
 				}
 				a		= 3;
 				dw_kinmu_all.Visible	= true;
@@ -865,6 +875,7 @@ namespace timecard
 					dw_kinmu_all.ImportFile(CaptureForm.path_data+"\\kinmu.txt",FileSaveAsType.Text);
 				}
 				catch {
+					wk_file_ng	= File.Exists(wk_file);
 				}
 				a		= 5;
 				dw_kinmu_all_sakusei();
@@ -1155,6 +1166,11 @@ namespace timecard
 		private void menuItem5_Click(object sender, System.EventArgs e)
 		{
 			Utility					= new TimeCardService();
+			// A file that could not be read is not saved over with the rows that are missing.
+			if (wk_file_ng) {
+				Utility.kakunin_msg_hyouji(wk_file+"を読み込めませんでした。");
+				return;
+			}
 			string	s, e2;
 			string	result	= "";
 			string jikanhenko;
@@ -1260,6 +1276,7 @@ namespace timecard
 			else {
 				wk_file	= CaptureForm.path_data+"\\kinmu"+wk_timecard.Substring(0,4)+wk_timecard.Substring(5)+".txt";
 			}
+			wk_file_ng	= false;
 			if (tab_kubun=="個人別") {
 				dw_kinmu_all.Visible	= true;
 				// ImportFile adds rows to those already present, so the control is reset first to
@@ -1269,6 +1286,7 @@ namespace timecard
 					dw_kinmu_all.ImportFile(wk_file,FileSaveAsType.Text);
 				}
 				catch {
+					wk_file_ng	= File.Exists(wk_file);
 				}
 				dw_kinmu_all_sakusei();
 				dw_kinmu_all.Visible	= false;
@@ -1279,6 +1297,7 @@ namespace timecard
 					dw_kinmu_all.ImportFile(wk_file,FileSaveAsType.Text);
 				}
 				catch {
+					wk_file_ng	= File.Exists(wk_file);
 				}
 				dw_kinmu_all_sakusei();
 			}
@@ -1290,6 +1309,7 @@ namespace timecard
 				ds_kinmu.ImportFile(wk_file,FileSaveAsType.Text);
 			}
 			catch {
+				wk_file_ng	= File.Exists(wk_file);
 			}
 			dw_kinmu_sakusei();
 		}
@@ -1472,11 +1492,12 @@ namespace timecard
 					return false;
 				}
 			}
+			Excel.Application		oXL			= null;
 			try {
 				seigo_sai			= 1;
 				object				hyoujun = System.Type.Missing;
 
-				Excel.Application		oXL			= new Excel.ApplicationClass();
+				oXL						= new Excel.ApplicationClass();
 				oXL.Visible				= false;
 				Excel._Workbook				oWB			= oXL.Workbooks.Add(hyoujun);
 				int	worksheet_js	= dw_meibo_list.RowCount;
@@ -1613,7 +1634,12 @@ namespace timecard
 				}
 				
 				seigo_sai			= 6;
-				excel_kobetu(ref oXL,ref oWB);
+				// A failed per-person sheet is not saved or mailed as a whole workbook.
+				if (!excel_kobetu(ref oXL,ref oWB) && dw_meibo_list.RowCount>0) {
+					oXL.Quit();
+					Cursor		= Cursors.Arrow;	
+					return false;
+				}
 							seigo_sai			= 7;
 				try {
 					oWB.SaveAs(fname,Excel.XlFileFormat.xlWorkbookNormal, 
@@ -1631,6 +1657,9 @@ namespace timecard
 				oXL.Quit();
 			}
 			catch {
+				if (oXL!=null) {
+					oXL.Quit();
+				}
 				Cursor		= Cursors.Arrow;	
 				// Step 1 failing means Excel could not be started or the workbook could not be
 				// added. The records are then written as text with headers under the chosen name,
@@ -1750,6 +1779,7 @@ namespace timecard
 			}
 			catch {
 				MessageBox.Show("err"+seigo_sai.ToString());
+				return false;
 			}
 			return true;
 		}
@@ -1759,7 +1789,7 @@ namespace timecard
 				return false;
 			}
 
-			Excel.Application	oXL;
+			Excel.Application	oXL	= null;
 			Excel._Workbook		oWB;
 			Excel.Range			oRng;
 			Excel.Worksheet		oWS;
@@ -1872,6 +1902,7 @@ namespace timecard
 						hyoujun, hyoujun, hyoujun, hyoujun, hyoujun);
 				}
 				catch {
+					oXL.Quit();
 					Utility.kakunin_msg_hyouji(fname+"を上書きできませんでした。");
 					return false;
 				}
@@ -1879,7 +1910,11 @@ namespace timecard
 				oXL.Quit();
 			}
 			catch {
+				if (oXL!=null) {
+					oXL.Quit();
+				}
 				MessageBox.Show("err"+seigo_sai.ToString());
+				return false;
 			}
 			Utility.kakunin_msg_hyouji("エクセルファイル書出し完了!!");
 			return true;
@@ -2133,11 +2168,12 @@ namespace timecard
 			}
 			dw_meibo_list.Modify("t_"+wk_item+".visible='1'");
 
-			if (mae_item.CompareTo("")>0 && mae_item!=wk_item) {
-				dw_meibo_list.Modify("t_"+mae_item+".visible='0'");
+			if (mae_item_meibo.CompareTo("")>0 && mae_item_meibo!=wk_item) {
+				dw_meibo_list.Modify("t_"+mae_item_meibo+".visible='0'");
 			}
-			mae_item	= wk_item;
-			// Keeps the selected person in view after the order changes.
+			mae_item_meibo	= wk_item;
+			// Keeps the selected person current and in view at the row the new order gave them.
+			row	= dw_meibo_list.FindRow("id="+meibo_id.ToString(),1,dw_meibo_list.RowCount);
 			dw_meibo_list.ScrollToRow(row);
 		}
 	}
