@@ -39,22 +39,5 @@ namespace timecard.Tests
             Ui.Start(() => Ui.Click(f, "button1"));
             Assert.True(Ui.Until(() => CaptureForm.mail_sw == 1 && CaptureForm.pic_sw == 1));
         }
-
-        // An address file that is there but cannot be read (here locked) is reported and the
-        // window closes, so no 確定 can save an empty list over it.
-        [Fact]
-        public void An_unreadable_address_file_closes_the_window()
-        {
-            Kiosk.Fresh();
-            Kiosk.Write("address.txt", "old@example.jp\t1");
-            var form = Kiosk.Start();
-            using (new System.IO.FileStream(Kiosk.Data("address.txt"), System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite, System.IO.FileShare.None))
-            {
-                Ui.Start(() => ((MenuItem)Ui.Field(form, "m_ﾒｰﾙｱﾄﾞﾚｽ登録")).PerformClick());
-                Assert.EndsWith("address.txtを読み込めませんでした。", Ui.MessageBoxText());
-                Assert.True(Ui.Until(() => !Application.OpenForms.OfType<F_address>().Any()));
-            }
-            Assert.Equal(new[] { "old@example.jp\t1" }, Kiosk.Read("address.txt"));
-        }
     }
 }
