@@ -448,6 +448,9 @@ namespace timecard
             }
 
             timerThread = new Thread(new ThreadStart(CaptureStillWorker));
+            // A background thread, so a worker still waiting for a frame does not keep the
+            // program alive once its window has closed.
+            timerThread.IsBackground = true;
             timerThread.Start();
 
         }
