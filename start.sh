@@ -1,11 +1,11 @@
 #!/usr/bin/env bash
-# Starts the kiosk (002_timecard/bin/timecard.exe, built by the README's build command) under Mono
+# Starts the kiosk (timecard/bin/timecard.exe, built by the README's build command) under Mono
 # with the stand-ins from stubs/: the zip-code/licence server (reached through http_proxy), the
 # browser on PATH, the card file of the card reader. Run it under a display: xvfb-run -a ./start.sh
 cd "$(dirname "$0")"
 here=$PWD
 run=${TIMECARD_RUN:-$here/run}          # registry, card file and logs of this run
-mkdir -p 002_timecard/data 002_timecard/temp 002_timecard/html "$run"
+mkdir -p timecard/data timecard/temp timecard/html "$run"
 export LANG=ja_JP.UTF-8 MONO_IOMAP=all MONO_REGISTRY_PATH="$run/registry"   # a Japanese kiosk: ja-JP dates
 # Windows has the time service's keys, which the program reads before writing them (時間合わせ):
 # a new registry gets them with Windows' values, or the program takes itself for unprivileged.
@@ -35,4 +35,4 @@ server=$!
 trap 'kill $server 2>/dev/null' EXIT
 export http_proxy="http://127.0.0.1:$port" no_proxy=
 sleep 1
-mono 002_timecard/bin/timecard.exe
+mono timecard/bin/timecard.exe

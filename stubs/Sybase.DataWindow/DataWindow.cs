@@ -1,5 +1,5 @@
 // Stand-in for Sybase DataWindow .NET (PowerBuilder), which no registry serves: only the members
-// 002_timecard calls, doing the real work on tab-separated files. The DataWindow objects come from
+// timecard calls, doing the real work on tab-separated files. The DataWindow objects come from
 // the plain-text library that LibraryList names (mail_tensou.pbd beside the program).
 using System;
 using System.ComponentModel;

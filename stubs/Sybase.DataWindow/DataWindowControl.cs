@@ -1,5 +1,5 @@
 // Stand-in for Sybase DataWindow .NET (PowerBuilder), which no registry serves: the on-screen
-// DataWindow, only the members 002_timecard calls. It shows the rows of its DataWindow object in an
+// DataWindow, only the members timecard calls. It shows the rows of its DataWindow object in an
 // editable grid (title and footer text objects in strips above and below) and raises the DataWindow
 // events; Print writes the page as text to print.txt (or to the file named by DW_PRINT_FILE).
 using System;

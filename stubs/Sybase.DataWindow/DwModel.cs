@@ -1,6 +1,6 @@
 // Stand-in for Sybase DataWindow .NET (PowerBuilder), which no registry serves: the data side that
 // DataStore and DataWindowControl share (rows, filter, sort, object properties, files), doing the
-// real work on tab-separated Shift_JIS files, for only the calls 002_timecard makes.
+// real work on tab-separated Shift_JIS files, for only the calls timecard makes.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -358,7 +358,7 @@ namespace Sybase.DataWindow
 
         public string Prop(string key) { string v; return Props.TryGetValue(key, out v) ? v : null; }
 
-        /// <summary>The expressions 002_timecard writes: comparisons (= &lt;&gt; != &lt; &gt; &lt;= &gt;=),
+        /// <summary>The expressions timecard writes: comparisons (= &lt;&gt; != &lt; &gt; &lt;= &gt;=),
         /// like with % and _, isnull(x), and / or / not, parentheses; 'text' and number literals.
         /// A comparison with null is false.</summary>
         sealed class Expr

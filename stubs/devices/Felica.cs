@@ -1,6 +1,6 @@
 // Stand-in for the FeliCa SDK's .NET wrapper (felica_dll_wrapper_basic, HandleContainer,
 // EnumrationRwErrorType), with only the members Cget_card_id calls. The SDK's structures and
-// its FeliCa error enumeration are in 002_timecard/src/CFelica.cs.
+// its FeliCa error enumeration are in timecard/src/CFelica.cs.
 //
 // The reader is always present. A card lies on it while the card file holds its IDm: 16 hex
 // digits (spaces, hyphens and colons between them are ignored). No file, an empty file or

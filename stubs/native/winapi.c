@@ -1,7 +1,7 @@
 /* Stand-in for the few Windows API functions the timecard program imports:
  * kernel32 Beep, user32 GetForegroundWindow / GetWindowThreadProcessId / AttachThreadInput,
  * wininet InternetGetConnectedState. Built into bin/libwinapi.so by timecard.csproj and mapped
- * to the Windows DLL names with <dllmap> in timecard.exe.config (002_timecard/App.config).
+ * to the Windows DLL names with <dllmap> in timecard.exe.config (timecard/App.config).
  * There is no speaker, no other window and no internet: Beep is silent, there is no foreground
  * window to join, and the machine is never connected. */
 

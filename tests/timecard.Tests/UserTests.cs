@@ -188,7 +188,7 @@ namespace timecard.Tests
         // F_meibo reads the shipped data/utf8.txt at load.
         static F_meibo OpenMeibo(CaptureForm form)
         {
-            File.Copy(Path.Combine(Top, "002_timecard", "data", "utf8.txt"), Kiosk.Data("utf8.txt"));
+            File.Copy(Path.Combine(Top, "timecard", "data", "utf8.txt"), Kiosk.Data("utf8.txt"));
             Ui.Start(() => ((MenuItem)Ui.Field(form, "m_従業員登録")).PerformClick());
             return Ui.WaitFor<F_meibo>();
         }
