@@ -18,7 +18,7 @@ namespace timecard
 		private System.Windows.Forms.Button button3;
 		private System.ComponentModel.Container components = null;
 		private Sybase.DataWindow.DataWindowControl dw_address;
-		public TimeCardService Checker; 
+		public TimeCardService Utility; 
 		private System.Windows.Forms.Button b_sakujo;
 		private System.Windows.Forms.LinkLabel linkLabel1;
 		/// <summary>
@@ -192,7 +192,7 @@ namespace timecard
 			//	チェック処理
 			string w_mail;
 			int fg=0;
-			this.Checker = new TimeCardService() ;
+			this.Utility = new TimeCardService() ;
 			for(int i=1;i<=this.dw_address.RowCount;i++ )
 			{
 				w_mail = dw_address.GetItemString(i,"address");
@@ -200,7 +200,7 @@ namespace timecard
 				if(w_mail != null && w_mail.CompareTo("")>0)
 				{
 					// A result of 0 is treated as an invalid address.
-					if(Checker.mail_check(w_mail) ==0)
+					if(Utility.mail_check(w_mail) ==0)
 					{
 						fg =1;
 					}
@@ -220,7 +220,7 @@ namespace timecard
 				Sybase.DataWindow.FileSaveAsType.CustomSeparated,false) ;
 			this.b_kakutei.Enabled = false;
 			this.b_sakujo.Enabled = false;
-			this.Checker.kakunin_msg_hyouji("確定完了");			
+			this.Utility.kakunin_msg_hyouji("確定完了");			
 		}
 
 		private void dw_address_ButtonClicked(object sender, Sybase.DataWindow.ButtonClickedEventArgs e)

@@ -33,7 +33,7 @@ namespace timecard
 		public  static string mae_item = "" ;
 		
 		public static decimal kinmu_id = 0;
-		public static  TimeCardService confirmationMessenger ;
+		public static  TimeCardService Utility ;
 		/// <summary>
 		/// 必要なデザイナ変数です。
 		/// </summary>
@@ -558,7 +558,7 @@ namespace timecard
 		private void menuItem1_Click(object sender, System.EventArgs e)
 		{ 
 			ArrayList list = new ArrayList();
-			confirmationMessenger = new TimeCardService();
+			Utility = new TimeCardService();
 			string wk_str;
 			
 			SaveFileDialog sfd = new SaveFileDialog();
@@ -594,7 +594,7 @@ namespace timecard
 						}
 					}
 					
-					confirmationMessenger.kakunin_msg_hyouji("エクセルファイル書出し完了!!");
+					Utility.kakunin_msg_hyouji("エクセルファイル書出し完了!!");
 				}catch{
 					MessageBox.Show("エクセルファイル書出しでエラーが発生しました!!","*ERR*");
 				}			

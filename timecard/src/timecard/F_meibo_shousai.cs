@@ -19,7 +19,7 @@ namespace timecard
         /// </summary>
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Button b_close;
-        public TimeCardService Utilities;
+        public TimeCardService Utility;
         private System.Windows.Forms.Button b_kakutei;
         public static string selected_item2;
 
@@ -172,7 +172,7 @@ namespace timecard
 
         private void dw_meibo_shousai_ItemFocusChanged(object sender, Sybase.DataWindow.ItemFocusChangedEventArgs e)
         {
-            Utilities = new TimeCardService();
+            Utility = new TimeCardService();
 
             // This static field keeps the focused column so that EditChanged knows which field is
             // being typed in.
@@ -188,7 +188,7 @@ namespace timecard
                 {
                     l_hizuke = dw_meibo_shousai.GetItemString(1, "生年月日");
 
-                    if (Utilities.isdate(l_hizuke))
+                    if (Utility.isdate(l_hizuke))
                     {
                         CaptureForm.hizuke = DateTime.Parse(l_hizuke);
                     }
@@ -251,7 +251,7 @@ namespace timecard
 
         private void button1_Click(object sender, System.EventArgs e)
         {
-            Utilities = new TimeCardService();
+            Utility = new TimeCardService();
 
             string l_mail = "";
             int l_ok_sw = 0;
@@ -322,7 +322,7 @@ namespace timecard
             else 
             {
                 l_mail = dw_meibo_shousai.GetItemString(1, "転送メールアドレス");
-                if (Utilities.mail_check(l_mail) == 0)
+                if (Utility.mail_check(l_mail) == 0)
                 {
                     l_ok_sw = 1;
                 }
@@ -349,7 +349,7 @@ namespace timecard
 
             b_kakutei.Enabled = false;
 
-            Utilities.kakunin_msg_hyouji("確定完了");
+            Utility.kakunin_msg_hyouji("確定完了");
             Fwait f = new Fwait();
             f.ShowDialog();
 
@@ -367,7 +367,7 @@ namespace timecard
         {
             b_kakutei.Enabled = true;
 
-            Utilities = new TimeCardService();
+            Utility = new TimeCardService();
             b_kakutei.Enabled = true;
 
             if (selected_item2 == "郵便番号")
@@ -389,7 +389,7 @@ namespace timecard
 
                     if (l_yotto.Length == 8)
                     {
-                        if (Utilities.get_juusho(l_yotto, ref l_juusho) == 0)
+                        if (Utility.get_juusho(l_yotto, ref l_juusho) == 0)
                         {
                             dw_meibo_shousai.SetItemString(1, "住所", l_juusho);
                         }

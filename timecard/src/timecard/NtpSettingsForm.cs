@@ -17,7 +17,7 @@ namespace timecard
 		private System.Windows.Forms.RadioButton rb_7;
 		private System.Windows.Forms.RadioButton rb_ng;
 		private System.Windows.Forms.Button button1;
-        public static TimeCardService Utilities;
+        public static TimeCardService Utility;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Label l_msg;
         /// <summary>
@@ -188,43 +188,43 @@ namespace timecard
 
         private void rb_1_CheckedChanged(object sender, System.EventArgs e)
         {
-            Utilities = new TimeCardService();
+            Utility = new TimeCardService();
 
             // CheckedChanged also fires on the button being unchecked. This test limits the
             // registry writes to the newly chosen option.
             if (rb_1.Checked)
             {
                 CaptureForm.ntp_kubun = "1";
-                Utilities.set_registory(CaptureForm.reg_name3, "Type", "NTP");
+                Utility.set_registory(CaptureForm.reg_name3, "Type", "NTP");
                 // 86400 seconds is one day. The 7-day option uses 604800, which is 7 × 86400.
-                Utilities.set_registory_int(CaptureForm.reg_name4, "SpecialPollInterval", 86400);
-                Utilities.set_registory(CaptureForm.reg_name, "ntp_kubun", CaptureForm.ntp_kubun);
+                Utility.set_registory_int(CaptureForm.reg_name4, "SpecialPollInterval", 86400);
+                Utility.set_registory(CaptureForm.reg_name, "ntp_kubun", CaptureForm.ntp_kubun);
             }
         }
 
         private void rb_7_CheckedChanged(object sender, System.EventArgs e)
         {
-            Utilities = new TimeCardService();
+            Utility = new TimeCardService();
 
             if (rb_7.Checked)
             {
                 CaptureForm.ntp_kubun = "7";
-                Utilities.set_registory(CaptureForm.reg_name3, "Type", "NTP");
-                Utilities.set_registory_int(CaptureForm.reg_name4, "SpecialPollInterval", 604800);
-                Utilities.set_registory(CaptureForm.reg_name, "ntp_kubun", CaptureForm.ntp_kubun);
+                Utility.set_registory(CaptureForm.reg_name3, "Type", "NTP");
+                Utility.set_registory_int(CaptureForm.reg_name4, "SpecialPollInterval", 604800);
+                Utility.set_registory(CaptureForm.reg_name, "ntp_kubun", CaptureForm.ntp_kubun);
             }
         }
 
         private void rb_ng_CheckedChanged(object sender, System.EventArgs e)
         {
-            Utilities = new TimeCardService();
+            Utility = new TimeCardService();
 
             if (rb_ng.Checked)
             {
                 CaptureForm.ntp_kubun = "0";
                 // Turning sync off leaves SpecialPollInterval at its last value.
-                Utilities.set_registory(CaptureForm.reg_name3, "Type", "NoSync");
-                Utilities.set_registory(CaptureForm.reg_name, "ntp_kubun", CaptureForm.ntp_kubun);
+                Utility.set_registory(CaptureForm.reg_name3, "Type", "NoSync");
+                Utility.set_registory(CaptureForm.reg_name, "ntp_kubun", CaptureForm.ntp_kubun);
             }
         }
 
