@@ -40,16 +40,16 @@ namespace timecard
 				int wk_ret;
 				int wk_days;
 				int wk_jikan;
-				int wk_youbi;
+				int wk_min;
 				int wk_jikan_s;
-				int kyuukei_kaisi_jikan;
+				int mae_jikan_s;
 				DateTime mae_date;
 				DateTime ato_date;
 
 				DateTime mae_date2;
 				DateTime ato_date2;
-				int wk_day_num = wkdata.Length;
-				if(wk_day_num != 2){
+				int wk_data_num = wkdata.Length;
+				if(wk_data_num != 2){
 					return 1;
 				}
 				if(!isdate(wkdata[0]) || !isdate("2000/01/01 " + wkdata[1])){
@@ -57,10 +57,10 @@ namespace timecard
 				}
 				mae_date  = DateTime.Parse(wkdata[0]);
 				mae_date2 = DateTime.Parse("2000/01/01 " + wkdata[1]);
-				kyuukei_kaisi_jikan = mae_date2.Hour * 60 * 60 +  mae_date2.Minute * 60 +  mae_date2.Second;
+				mae_jikan_s = mae_date2.Hour * 60 * 60 +  mae_date2.Minute * 60 +  mae_date2.Second;
 				wk_jikan_s = CaptureForm.kaisi_jikan.Hour * 60 * 60 +  CaptureForm.kaisi_jikan.Minute * 60 +  CaptureForm.kaisi_jikan.Second;
 				// 始業時刻より早い場合は、始業時刻で計算する
-				if(CaptureForm.kaisi_jikan_sw == "1" && wk_jikan_s > kyuukei_kaisi_jikan){
+				if(CaptureForm.kaisi_jikan_sw == "1" && wk_jikan_s > mae_jikan_s){
 					mae_date2 = CaptureForm.kaisi_jikan;
 				}else{
 				// 単位
@@ -76,8 +76,8 @@ namespace timecard
 					}
 				}
 				wkdata = ato_jikan.Split(new char[]{' '});
-				wk_day_num = wkdata.Length;
-				if(wk_day_num != 2){
+				wk_data_num = wkdata.Length;
+				if(wk_data_num != 2){
 					return 3;
 				}
 				if(!isdate(wkdata[0]) || !isdate("2000/01/01 " + wkdata[1])){
@@ -100,8 +100,8 @@ namespace timecard
 					wk_keika_jikan = "0";
 				}else{
 					wk_jikan_s = wk_jikan / (60 * 60);
-					wk_youbi   = wk_jikan / 60 - wk_jikan_s * 60;
-					wk_keika_jikan = wk_jikan_s.ToString("00") + ":" + wk_youbi.ToString("00");
+					wk_min   = wk_jikan / 60 - wk_jikan_s * 60;
+					wk_keika_jikan = wk_jikan_s.ToString("00") + ":" + wk_min.ToString("00");
 				}
 				return 0;
 			}else{
@@ -110,25 +110,22 @@ namespace timecard
 	}
 	public int kinmu_keisan(int d, DateTime t1, DateTime t2)
 	{
-		int j;
+		int wk_jikan;
 		int wk_kyuukei_jikan;
-		int tt1 = t1.Hour * 60 * 60 +  t1.Minute * 60 +  t1.Second;
-		int h1 = t1.Hour;
-		int m1 = t1.Minute;
-		int s1 = t1.Second;
-		int tt2;
+		int wk_start = t1.Hour * 60 * 60 +  t1.Minute * 60 +  t1.Second;
+		int wk_end;
 		if(t2.ToLocalTime().Equals("00:00:00")){
-			tt2 = CaptureForm.SecondsPerDay;
+			wk_end = CaptureForm.SecondsPerDay;
 		}else{
-			tt2 = t2.Hour * 60 * 60 +  t2.Minute * 60 +  t2.Second - (CaptureForm.DayStartTime.Hour * 60 * 60 +  CaptureForm.DayStartTime.Minute * 60 +  CaptureForm.DayStartTime.Second);
+			wk_end = t2.Hour * 60 * 60 +  t2.Minute * 60 +  t2.Second - (CaptureForm.DayStartTime.Hour * 60 * 60 +  CaptureForm.DayStartTime.Minute * 60 +  CaptureForm.DayStartTime.Second);
 		}
 		if(d == 0){
 			// 日またがりなし
-			j = jikan_keisan(tt1, tt2);
+			wk_jikan = jikan_keisan(wk_start, wk_end);
 		}else if(d > 0){
 			// 日またがりあり
-			j = jikan_keisan(tt1, CaptureForm.SecondsPerDay);
-			j+= jikan_keisan(0, tt2);
+			wk_jikan = jikan_keisan(wk_start, CaptureForm.SecondsPerDay);
+			wk_jikan+= jikan_keisan(0, wk_end);
 
 			// ２日以上のとき
 			if(d > 1){
@@ -141,13 +138,13 @@ namespace timecard
 					wk_kyuukei_jikan = CaptureForm.SecondsPerDay - CaptureForm.kyuukei_kaisi_s;
 					wk_kyuukei_jikan+= CaptureForm.kyuukei_owari_s;
 				}
-				j+= (CaptureForm.SecondsPerDay - wk_kyuukei_jikan) * (d-1);
+				wk_jikan+= (CaptureForm.SecondsPerDay - wk_kyuukei_jikan) * (d-1);
 			}
 		}else{
 			// 今日より前のエントリは無視
-			j = 0;
+			wk_jikan = 0;
 		}
-		return j;
+		return wk_jikan;
 	}
 	private int jikan_keisan(int s1, int s2)
 	{
@@ -233,14 +230,11 @@ namespace timecard
 	}
     public DateTime relativetime(DateTime d, int n)
     {
-		DateTime wkRelativeTime = d.AddSeconds((double)n);
-		return wkRelativeTime;
+		return d.AddSeconds(n);
 	}
      public int secondsafter(DateTime d1, DateTime d2)
      {
-		int seconds;
-		seconds = (d2.Hour * 60 * 60 + d2.Minute * 60 + d2.Second) - (d1.Hour * 60 * 60 + d1.Minute * 60 + d1.Second);
-		return seconds;
+		return (d2.Hour * 60 * 60 + d2.Minute * 60 + d2.Second) - (d1.Hour * 60 * 60 + d1.Minute * 60 + d1.Second);
 	}
     public int daysafter(DateTime d1, DateTime d2)
     {
@@ -578,7 +572,7 @@ namespace timecard
 		string wk_text = "";
 		p = wk_zip.IndexOf('-');
 		if(p > 0){
-			zip_num = wk_zip.Substring(0, p - 0) +
+			zip_num = wk_zip.Substring(0, p) +
 			wk_zip.Substring(p + 1);
 		}else{
 			zip_num = wk_zip;
