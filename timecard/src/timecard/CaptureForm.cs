@@ -200,7 +200,7 @@ namespace timecard
         private System.Windows.Forms.PictureBox pictureBoxCapture;
         private Sybase.DataWindow.DataStore ds_kinmu;
         public System.Windows.Forms.MainMenu mainMenu1;
-        private System.Windows.Forms.MenuItem 従業員登録;
+        private System.Windows.Forms.MenuItem m_ﾍﾙﾌﾟ;
         private System.Windows.Forms.MenuItem m_ファイル;
         private System.Windows.Forms.MenuItem m_従業員登録;
         private System.Windows.Forms.MenuItem m_ﾒｰﾙｱﾄﾞﾚｽ登録;
@@ -691,11 +691,11 @@ namespace timecard
             for (int i = 1; i <= dw_zaiseki.RowCount; i++)
             {
                 wk_id = dw_zaiseki.GetItemDecimal(i, "id");
-                int a = ds_meibo.FindRow("id=" + wk_id.ToString(), 1, ds_meibo.RowCount);
-                if (a > 0)
+                int wk_row = ds_meibo.FindRow("id=" + wk_id.ToString(), 1, ds_meibo.RowCount);
+                if (wk_row > 0)
                 {
                     mail_name = dw_zaiseki.GetItemString(i, "name");
-                    if (ds_meibo.IsItemNull(a, "転送有") == false && ds_meibo.GetItemString(a, "転送有").CompareTo("0") > 0)
+                    if (ds_meibo.IsItemNull(wk_row, "転送有") == false && ds_meibo.GetItemString(wk_row, "転送有").CompareTo("0") > 0)
                     {
                         return 1;
                     }
@@ -869,7 +869,7 @@ namespace timecard
 
         private void CaptureForm_Load(object sender, System.EventArgs e)
         {
-            path_bin = Application.StartupPath.ToString();
+            path_bin = Application.StartupPath;
 
             // 端末解像度の取得
             Rectangle rect = System.Windows.Forms.Screen.PrimaryScreen.Bounds;
@@ -896,7 +896,7 @@ namespace timecard
                 this.Left = (System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width - this.Width) / 2;
             }
 
-            int wk1;
+            int wk_ret;
             if (path_bin.IndexOf(@"vcs.net\timecard") > 0)
             {
                 path_bin = @"c:\drabelor_timecard\bin";
@@ -963,10 +963,10 @@ namespace timecard
             //*********************
 
 
-            wk1 = Cget_card_id.get_card_id_all(ref felica_id);
+            wk_ret = Cget_card_id.get_card_id_all(ref felica_id);
             // Return codes 1 and 2 from the card reader at startup turn card input off for the
             // whole session.
-            if (wk1 == 1 || wk1 == 2)
+            if (wk_ret == 1 || wk_ret == 2)
             {
                 card_sw = 0;
                 l_msg.Visible = true;
@@ -1809,7 +1809,7 @@ namespace timecard
         /// </summary>
         public static void set_registory()
         {
-            string wk_types = "";
+            string wk_ntp_kubun = "";
             Microsoft.Win32.RegistryKey wk_reg = Microsoft.Win32.Registry.LocalMachine.CreateSubKey(reg_name);
             wk_reg.SetValue("kaisi_jikan", kaisi_jikan.TimeOfDay.ToString());
             wk_reg.SetValue("owari_jikan", owari_jikan.TimeOfDay.ToString());
@@ -1828,7 +1828,7 @@ namespace timecard
 
                 if (wk_reg1.GetValue("Type").ToString() == "NoSync")
                 {
-                    wk_types = "0";
+                    wk_ntp_kubun = "0";
                 }
                 else
                 {
@@ -1837,11 +1837,11 @@ namespace timecard
                     // intervals that map back to ntp_kubun.
                     if (wk_reg2.GetValue("SpecialPollInterval").ToString() == "86400")
                     {
-                        wk_types = "1";
+                        wk_ntp_kubun = "1";
                     }
                     if (wk_reg2.GetValue("SpecialPollInterval").ToString() == "604800")
                     {
-                        wk_types = "7";
+                        wk_ntp_kubun = "7";
                     }
                 }
                 wk_reg1.Close();
@@ -1875,7 +1875,7 @@ namespace timecard
                 // Writing to the time service keys failed. ntp_kubun is reset to what the service
                 // is set to now, so the stored value matches the system.
                 kengen_sw = 0;
-                ntp_kubun = wk_types;
+                ntp_kubun = wk_ntp_kubun;
             }
 
             wk_reg.SetValue("ntp_kubun", ntp_kubun);
@@ -2861,7 +2861,7 @@ namespace timecard
         {
             string wk_msg, wk_send1, wk_send2, wk_flag, wk_title;
             string wk_msg2 = "";
-            string wk_msg3 = "";
+            string wk_gaishutu = "";
             string wk_msg_p;
             int wk_1 = 0;
             int wk_2 = 0;
@@ -2908,9 +2908,9 @@ namespace timecard
                 wk_msg2 = wk_msg2 + System.Environment.NewLine + dw_zaiseki.GetItemString(i, "name") + "さん";
                 if (dw_zaiseki.IsItemNull(i, "gaishutu") == false)
                 {
-                    wk_msg3 = dw_zaiseki.GetItemString(i, "gaishutu");
+                    wk_gaishutu = dw_zaiseki.GetItemString(i, "gaishutu");
                     // More than 3 characters means an open-outing time was stored for that person.
-                    if (wk_msg3.Length > 3)
+                    if (wk_gaishutu.Length > 3)
                     {
                         wk_msg2 = wk_msg2 + "　外出中";
                     }
@@ -3077,8 +3077,8 @@ namespace timecard
                 string[] wk_time;
                 int wk_i;
                 DateTime kaisi_jikan_d, owari_jikan_d;
-                DateTime wk_hirusagari_jikan2, taikin_jikan2;
-                int hirusagari_kaisi_jikan2_s, kaisi_jikan_s;
+                DateTime shukkin_jikan2, taikin_jikan2;
+                int shukkin_jikan2_s, kaisi_jikan_s;
 
                 // 勤務開始を修正
                 wk_time = mae_jikan.Split(' ');
@@ -3096,18 +3096,18 @@ namespace timecard
                 }
 
                 kaisi_jikan_d = DateTime.Parse(wk_time[0]);
-                wk_hirusagari_jikan2 = DateTime.Parse("2000/01/01 " + wk_time[1]);
-                hirusagari_kaisi_jikan2_s = (wk_hirusagari_jikan2.Hour * 60 * 60) + (wk_hirusagari_jikan2.Minute * 60) + wk_hirusagari_jikan2.Second;
+                shukkin_jikan2 = DateTime.Parse("2000/01/01 " + wk_time[1]);
+                shukkin_jikan2_s = (shukkin_jikan2.Hour * 60 * 60) + (shukkin_jikan2.Minute * 60) + shukkin_jikan2.Second;
                 kaisi_jikan_s = (kaisi_jikan.Hour * 60 * 60) + (kaisi_jikan.Minute * 60) + kaisi_jikan.Second;
                 // With a fixed start time, clocking in early counts from that start time.
-                if (kaisi_jikan_sw == "1" && kaisi_jikan_s > hirusagari_kaisi_jikan2_s)
+                if (kaisi_jikan_sw == "1" && kaisi_jikan_s > shukkin_jikan2_s)
                 {
-                    wk_hirusagari_jikan2 = kaisi_jikan;
+                    shukkin_jikan2 = kaisi_jikan;
                 }
                 else if (tanni_sw == "1")
                 {
                     int wk_sec;
-                    wk_sec = Utility.secondsafter(DayStartTime, wk_hirusagari_jikan2);
+                    wk_sec = Utility.secondsafter(DayStartTime, shukkin_jikan2);
                     // Otherwise the start is rounded up to the next unit. Example: unit 1800, 9:10
                     // is 33000 s, which becomes 34200 s, or 9:30.
                     if (wk_sec % tanni > 0)
@@ -3118,7 +3118,7 @@ namespace timecard
                     {
                         wk_sec = (wk_sec / tanni) * tanni;
                     }
-                    wk_hirusagari_jikan2 = Utility.relativetime(DayStartTime, wk_sec);
+                    shukkin_jikan2 = Utility.relativetime(DayStartTime, wk_sec);
                 }
 
                 wk_time = ato_jikan.Split(' ');
@@ -3153,7 +3153,7 @@ namespace timecard
                 // time across midnight with it.
                 d = Utility.daysafter(kaisi_jikan_d, owari_jikan_d);
 
-                wk_i = kinmu_keisan(d, wk_hirusagari_jikan2, taikin_jikan2);
+                wk_i = kinmu_keisan(d, shukkin_jikan2, taikin_jikan2);
 
                 if (wk_i < 1)
                 {
@@ -3180,7 +3180,7 @@ namespace timecard
             }
             catch (Exception e)
             {
-                System.Windows.Forms.MessageBox.Show(e.Message.ToString());
+                System.Windows.Forms.MessageBox.Show(e.Message);
                 return 1;
             }
         }
@@ -4034,7 +4034,6 @@ namespace timecard
         {
 
             int wk_ctr = 0;
-            string wk_kubun;
             int wk_i;
             decimal wk_id, wk_id2;
             System.TimeSpan wk_ts;
@@ -4084,8 +4083,7 @@ namespace timecard
                         dw_zaiseki.InsertRow(wk_ctr);
                         dw_zaiseki.SetItemDecimal(wk_ctr, "id", wk_id);
                         dw_zaiseki.SetItemString(wk_ctr, "name", ds_kinmu.GetItemString(i, "姓") + ds_kinmu.GetItemString(i, "名"));
-                        wk_kubun = jikan_toridasi(ds_kinmu.GetItemString(i, "開始日時"), "");
-                        dw_zaiseki.SetItemString(wk_ctr, "jikan", wk_kubun);
+                        dw_zaiseki.SetItemString(wk_ctr, "jikan", jikan_toridasi(ds_kinmu.GetItemString(i, "開始日時"), ""));
 
 
                         if (ds_kinmu.IsItemNull(i, "外出詳細") == false)
@@ -4211,7 +4209,7 @@ namespace timecard
             int wk_ctr1 = 0;
             int wk_ctr2 = 0;
             int wk_row_ctr = 0;
-            int wk_kaisi_flag = 0;
+            int wk_kaisi_row = 0;
             int wk_i;
 
 
@@ -4278,13 +4276,13 @@ namespace timecard
                     wk_ym1 = wk_ym2;
                 }
 
-                // Rows from the second month on are copied out. wk_kaisi_flag marks the first such
+                // Rows from the second month on are copied out. wk_kaisi_row marks the first such
                 // row, and everything from it is cut from kinmu.txt.
                 if (wk_ctr2 > 1)
                 {
-                    if (wk_kaisi_flag == 0)
+                    if (wk_kaisi_row == 0)
                     {
-                        wk_kaisi_flag = wk_row;
+                        wk_kaisi_row = wk_row;
                     }
                     wk_ctr1++;
                     ds_kinmu2.InsertRow(wk_ctr1);
@@ -4326,11 +4324,11 @@ namespace timecard
                 ds_kinmu2.RowsDiscard(1, wk_ctr1, DataBuffer.Primary);
             }
 
-            if (wk_kaisi_flag > 0)
+            if (wk_kaisi_row > 0)
             {
                 if (ds_kinmu.RowCount > 0)
                 {
-                    ds_kinmu.RowsDiscard(wk_kaisi_flag, ds_kinmu.RowCount, DataBuffer.Primary);
+                    ds_kinmu.RowsDiscard(wk_kaisi_row, ds_kinmu.RowCount, DataBuffer.Primary);
                 }
 
                 // An empty kinmu.txt clears saisin_file, so no newest month is shown.
@@ -4612,7 +4610,7 @@ namespace timecard
             this.m_ﾗｲｾﾝｽ = new System.Windows.Forms.MenuItem();
             this.m_ﾗｲｾﾝｽ登録 = new System.Windows.Forms.MenuItem();
             this.m_ﾗｲｾﾝｽ放棄 = new System.Windows.Forms.MenuItem();
-            this.従業員登録 = new System.Windows.Forms.MenuItem();
+            this.m_ﾍﾙﾌﾟ = new System.Windows.Forms.MenuItem();
             this.m_プロダクトID = new System.Windows.Forms.MenuItem();
             this.menuItem2 = new System.Windows.Forms.MenuItem();
             this.l_msg = new System.Windows.Forms.Label();
@@ -4913,7 +4911,7 @@ namespace timecard
             this.m_ファイル,
             this.m_勤務表,
             this.m_ﾗｲｾﾝｽ,
-            this.従業員登録});
+            this.m_ﾍﾙﾌﾟ});
             // 
             // m_ファイル
             // 
@@ -5052,13 +5050,13 @@ namespace timecard
             this.m_ﾗｲｾﾝｽ放棄.Text = "ﾗｲｾﾝｽ放棄";
             this.m_ﾗｲｾﾝｽ放棄.Click += new System.EventHandler(this.menuItem7_Click);
             // 
-            // 従業員登録
+            // m_ﾍﾙﾌﾟ
             // 
-            this.従業員登録.Index = 3;
-            this.従業員登録.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
+            this.m_ﾍﾙﾌﾟ.Index = 3;
+            this.m_ﾍﾙﾌﾟ.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
             this.m_プロダクトID,
             this.menuItem2});
-            this.従業員登録.Text = "ﾍﾙﾌﾟ";
+            this.m_ﾍﾙﾌﾟ.Text = "ﾍﾙﾌﾟ";
             // 
             // m_プロダクトID
             // 
