@@ -567,8 +567,8 @@ namespace timecard
 			this.StartPosition = ((System.Windows.Forms.FormStartPosition)(resources.GetObject("$this.StartPosition")));
 			this.Text = resources.GetString("$this.Text");
 			this.TopMost = true;
-			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.F_kinmu_KeyDown);
-			this.Load += new System.EventHandler(this.F_kinmu_Load);
+			this.KeyDown += new System.Windows.Forms.KeyEventHandler(this.F_card_KeyDown);
+			this.Load += new System.EventHandler(this.F_card_Load);
 			((System.ComponentModel.ISupportInitialize)(this.ds_kinmu)).EndInit();
 			this.tbc.ResumeLayout(false);
 			((System.ComponentModel.ISupportInitialize)(this.ds_address)).EndInit();
@@ -664,8 +664,8 @@ namespace timecard
 						// indexes the seven weekday characters, which start with Sunday. A date
 						// that DateTime.Parse cannot read throws and ends the build with the err2
 						// message.
-						int	hiduke	= int.Parse(DateTime.Parse(dw_kinmu.GetItemString(ix,"日付")).DayOfWeek.ToString("d"));
-						work2					= "日月火水木金土".Substring(hiduke,1);
+						int	youbi	= int.Parse(DateTime.Parse(dw_kinmu.GetItemString(ix,"日付")).DayOfWeek.ToString("d"));
+						work2					= "日月火水木金土".Substring(youbi,1);
 						dw_kinmu.SetItemString(ix,"曜日",work2);
 					}
 					a	= 13;
@@ -798,8 +798,7 @@ namespace timecard
 		/// </summary>
 		string gaishutu_jikan_keisan(string wk_gaishutu)
 		{
-			string		jikan		= wk_gaishutu;
-			string[]	w1			= jikan.Split(',');
+			string[]	w1			= wk_gaishutu.Split(',');
 			string		kkansan		= "";
 			string[]	w2;
 			// More than one element means at least one comma was found.
@@ -840,11 +839,11 @@ namespace timecard
 				dw_kinmu_all.Modify("終了日時_t.text='帰宅'");
 			}
 		}
-		private void F_kinmu_Load(object sender, System.EventArgs e)
+		private void F_card_Load(object sender, System.EventArgs e)
 		{
 			int	a	= 0;
-			int	edman_nen;
-			int	edman_tuki;
+			int	idx;
+			int	ix;
 			string	kinmu_month;
 			string[]	kinmu_w	= new string[2];
 			System.Collections.ArrayList	al= new System.Collections.ArrayList();
@@ -893,9 +892,9 @@ namespace timecard
 				// Only names that start with "kinmu" are listed. Example: "kinmuYYYYMM.txt"
 				// becomes "YYYY/MM". kinmu.txt itself is left out because its base name is just
 				// "kinmu".
-				edman_nen		= kinmu_month.IndexOf("kinmu");
-				if (edman_nen==0) {
-					kinmu_month			= kinmu_month.Substring(edman_nen);
+				idx		= kinmu_month.IndexOf("kinmu");
+				if (idx==0) {
+					kinmu_month			= kinmu_month.Substring(idx);
 					kinmu_w		= kinmu_month.Split('.');
 					if (kinmu_w[0]!="kinmu" && kinmu_w[1]=="txt") {
 						al.Add(kinmu_w[0].Substring(5,4)+"/"+kinmu_w[0].Substring(9));
@@ -908,8 +907,8 @@ namespace timecard
 				al.Sort();
 				// The months are sorted ascending and added back to front, so the newest month
 				// follows "最新" at the top.
-				for (edman_tuki=al.Count;edman_tuki>0;edman_tuki--) {
-					cbx_file.Items.Add(al[edman_tuki-1]);
+				for (ix=al.Count;ix>0;ix--) {
+					cbx_file.Items.Add(al[ix-1]);
 				}
 			}
 			if (dw_meibo_list.RowCount>0) {
@@ -942,7 +941,6 @@ namespace timecard
 			int	w1h2;
 			int	w1m2;
 			string[]	w_ww;
-			string	work_str;
 			if (t1.IndexOf(":")>0) {
 				w_ww	= t1.Split(':');
 				w1h1	= int.Parse(w_ww[0]);
@@ -985,8 +983,7 @@ namespace timecard
 			if (w1h1==0 && w1m1==0) {
 				return "00:00";
 			}
-			work_str=w1h1.ToString("00")+':'+w1m1.ToString("00");
-			return work_str;
+			return w1h1.ToString("00")+':'+w1m1.ToString("00");
 		}
 
 		private void button1_Click(object sender, System.EventArgs e)
@@ -1173,7 +1170,7 @@ namespace timecard
 			}
 			string	s, e2;
 			string	result	= "";
-			string jikanhenko;
+			string wk_flag;
 			int seigo_sai	= 0;
 			if (tab_kubun=="個人別") {
 				int	seigo	= 0;
@@ -1199,12 +1196,12 @@ namespace timecard
 						seigo_sai	= Utility.keika_jikan(s,e2,ref result);
 						seigo	= 4;
 						if (seigo_sai==0) {
-							jikanhenko	= "1";
+							wk_flag	= "1";
 						}
 						else {
-							jikanhenko	= "0";
+							wk_flag	= "0";
 						}
-						ds_kinmu.SetItemString(ix,"終了確認",jikanhenko);
+						ds_kinmu.SetItemString(ix,"終了確認",wk_flag);
 						seigo	= 5;
 						ds_kinmu.SetItemString(ix,"経過時間",result);
 					}
@@ -1243,12 +1240,12 @@ namespace timecard
 					}
 					seigo_sai	= Utility.keika_jikan(s,e2,ref result);
 					if (seigo_sai==0) {
-						jikanhenko	= "1";
+						wk_flag	= "1";
 					}
 					else {
-						jikanhenko	= "0";
+						wk_flag	= "0";
 					}
-					dw_kinmu_all.SetItemString(ix,"終了確認",jikanhenko);
+					dw_kinmu_all.SetItemString(ix,"終了確認",wk_flag);
 					dw_kinmu_all.SetItemString(ix,"経過時間",result);
 				}
 				// Totals are rebuilt before saving, so the labels match the new durations.
@@ -1339,7 +1336,7 @@ namespace timecard
 		{
 		}
 
-		private void F_kinmu_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
+		private void F_card_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			// On the all-records tab every key is ignored, Escape included.
 			if (tab_kubun=="全件") {
@@ -1927,8 +1924,8 @@ namespace timecard
 
 		private void tbc_SelectedIndexChanged(object sender, System.EventArgs e)
 		{
-			TabControl	xx	= (TabControl)sender;
-			if (xx.SelectedTab.Name=="tp1") {
+			TabControl	wk_tbc	= (TabControl)sender;
+			if (wk_tbc.SelectedTab.Name=="tp1") {
 				tab_kubun	= "個人別";
 				dw_meibo_list.Visible	= true;
 				dw_kinmu.Visible	= true;
