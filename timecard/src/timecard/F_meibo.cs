@@ -37,7 +37,7 @@ namespace timecard
         /// These fields are static, so their values outlive one instance of the form and are shared
         /// by every instance.
         /// </summary>
-        public static decimal meibo_id = new decimal(0);
+        public static decimal meibo_id = 0;
         public static bool del_sw = false;
         public static Hashtable Utf8Table = new Hashtable();
         public static string mae_item = "";
@@ -256,10 +256,9 @@ namespace timecard
             string in_wstr;
             while ((in_wstr = in_sr.ReadLine()) != null)
             {
-                string in_rec = in_wstr;
                 string[] s_wk;
                 char[] delimiterChars = { '\t'};
-                s_wk = in_rec.Split(delimiterChars);
+                s_wk = in_wstr.Split(delimiterChars);
 
                 // A line without a tab is skipped. A key that appears again overwrites the earlier
                 // value.
@@ -526,7 +525,7 @@ namespace timecard
         private void dw_meibo_ItemFocusChanged(object sender, Sybase.DataWindow.ItemFocusChangedEventArgs e)
         {
             Utility = new TimeCardService();
-            selected_item = e.ColumnName.ToString();
+            selected_item = e.ColumnName;
             // The birth date is entered only through the date dialog.
             if (selected_item == "生年月日")
             {
@@ -844,26 +843,26 @@ namespace timecard
             }
             string objnam = "t_" + str + ".text";
             string wstr;
-            string keik;
+            string wk_hoko;
             // Each column has an arrow text object t_<column>. A hidden arrow or ▼ means sort
             // ascending, and a visible ▲ means descending. For example, the first click on 姓 sorts
             // "姓 A" and shows ▲, and the next click sorts "姓 D" and shows ▼.
             if (dw_meibo.Describe("t_" + str + ".visible") == "0")
             {
-                keik = "A";
+                wk_hoko = "A";
             }
             else if (dw_meibo.Describe(objnam) == "▲")
             {
-                keik = "D";
+                wk_hoko = "D";
             }
             else
             {
-                keik = "A";
+                wk_hoko = "A";
             }
-            dw_meibo.SetSort(str + " "+ keik);
+            dw_meibo.SetSort(str + " "+ wk_hoko);
             dw_meibo.Sort();
 
-            if (keik == "A")
+            if (wk_hoko == "A")
             {
                 wstr = "t_" + str + ".text='▲'";
             }

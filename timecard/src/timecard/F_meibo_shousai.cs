@@ -176,9 +176,9 @@ namespace timecard
 
             // This static field keeps the focused column so that EditChanged knows which field is
             // being typed in.
-            selected_item2 = e.ColumnName.ToString();
+            selected_item2 = e.ColumnName;
 
-            if (e.ColumnName.ToString() == "生年月日")
+            if (e.ColumnName == "生年月日")
             {
                 string l_hizuke;
 
@@ -254,7 +254,7 @@ namespace timecard
             Utility = new TimeCardService();
 
             string l_mail = "";
-            int l_ok_sw = 0;
+            int l_err_sw = 0;
 
             // Commits the text still being edited in the current cell, so the checks below see it.
             dw_meibo_shousai.AcceptText();
@@ -324,11 +324,11 @@ namespace timecard
                 l_mail = dw_meibo_shousai.GetItemString(1, "転送メールアドレス");
                 if (Utility.mail_check(l_mail) == 0)
                 {
-                    l_ok_sw = 1;
+                    l_err_sw = 1;
                 }
             }
 
-            if (l_ok_sw > 0)
+            if (l_err_sw > 0)
             {
                 MessageBox.Show("転送メールアドレスエラー", "*ERR*");
                 dw_meibo_shousai.Focus();
@@ -372,7 +372,7 @@ namespace timecard
 
             if (selected_item2 == "郵便番号")
             {
-                string l_yotto = "";
+                string l_yuubin = "";
                 string l_juusho = "";
 
                 // Commits the keystrokes so that GetItemString returns the text as typed so far.
@@ -385,11 +385,11 @@ namespace timecard
 
                 if (!dw_meibo_shousai.IsItemNull(1, selected_item2) && l_juusho == "")
                 {
-                    l_yotto = dw_meibo_shousai.GetItemString(1, selected_item2);
+                    l_yuubin = dw_meibo_shousai.GetItemString(1, selected_item2);
 
-                    if (l_yotto.Length == 8)
+                    if (l_yuubin.Length == 8)
                     {
-                        if (Utility.get_juusho(l_yotto, ref l_juusho) == 0)
+                        if (Utility.get_juusho(l_yuubin, ref l_juusho) == 0)
                         {
                             dw_meibo_shousai.SetItemString(1, "住所", l_juusho);
                         }

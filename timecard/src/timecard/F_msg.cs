@@ -170,7 +170,7 @@ namespace timecard
 
             // KeyPreview lets the form see these keys first. A key acts only when its button is
             // visible, so a hidden choice can never be returned.
-            wk_cmd = ((Enum)e.KeyCode).ToString();
+            wk_cmd = e.KeyCode.ToString();
 
             if (wk_cmd == "Escape")
             {
