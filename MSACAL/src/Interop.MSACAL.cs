@@ -11,7 +11,7 @@ namespace MSACAL
 	/// </summary>
 	[ComImport]
 	[Guid("8E27C92C-1264-101C-8A2F-040224009C02")]
-	[TypeLibType((short)80)]
+	[TypeLibType(TypeLibTypeFlags.FHidden | TypeLibTypeFlags.FDual)]
 	[DefaultMember("_Value")]
 	public interface ICalendar
 	{
@@ -58,8 +58,8 @@ namespace MSACAL
 	/// </summary>
 	[ComImport]
 	[Guid("8E27C92D-1264-101C-8A2F-040224009C02")]
-	[InterfaceType((short)2)]
-	[TypeLibType((short)16)]
+	[InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+	[TypeLibType(TypeLibTypeFlags.FHidden)]
 	public interface DCalendarEvents
 	{
 		/// <summary>
@@ -108,7 +108,7 @@ namespace MSACAL
 	/// control's connection point through DCalendarEvents_EventProvider.
 	/// </summary>
 	[ComEventInterface(typeof(DCalendarEvents), typeof(DCalendarEvents_EventProvider))]
-	[TypeLibType((short)16)]
+	[TypeLibType(TypeLibTypeFlags.FHidden)]
 	[ComVisible(false)]
 	public interface DCalendarEvents_Event
 	{
@@ -128,7 +128,7 @@ namespace MSACAL
 	/// </summary>
 	[ClassInterface(ClassInterfaceType.None)]
 	[Guid("8E27C92B-1264-101C-8A2F-040224009C02")]
-	[TypeLibType((short)34)]
+	[TypeLibType(TypeLibTypeFlags.FCanCreate | TypeLibTypeFlags.FControl)]
 	[ComSourceInterfaces("MSACAL.DCalendarEvents\0\0")]
 	[ComImport]
 	[DefaultMember("_Value")]
@@ -341,29 +341,9 @@ namespace MSACAL
 		/// </summary>
 		private void Init()
 		{
-			UCOMIConnectionPoint uCOMIConnectionPoint = null;
-			Guid guid = new Guid(new byte[]
-			{
-				45,
-				201,
-				39,
-				142,
-				100,
-				18,
-				28,
-				16,
-				138,
-				47,
-				4,
-				2,
-				36,
-				0,
-				156,
-				2
-			});
+			Guid guid = typeof(DCalendarEvents).GUID;
 			// The out value becomes the connection point used by every later Advise and Unadvise.
-			m_ConnectionPointContainer.FindConnectionPoint(ref guid, out uCOMIConnectionPoint);
-			m_ConnectionPoint = uCOMIConnectionPoint;
+			m_ConnectionPointContainer.FindConnectionPoint(ref guid, out m_ConnectionPoint);
 			m_aEventSinkHelpers = new System.Collections.ArrayList();
 		}
 		public event DCalendarEvents_NewYearEventHandler NewYear
@@ -388,9 +368,9 @@ namespace MSACAL
 					// helper that owns the connection.
 					m_ConnectionPoint.Advise(dCalendarEvents_SinkHelper, out dwCookie);
 					dCalendarEvents_SinkHelper.m_dwCookie = dwCookie;
-					// Combine with the helper's null field gives value alone, so each helper
-					// carries exactly one handler.
-					dCalendarEvents_SinkHelper.m_NewYearDelegate = (DCalendarEvents_NewYearEventHandler)Delegate.Combine(dCalendarEvents_SinkHelper.m_NewYearDelegate, value);
+					// Adding to the helper's null field gives value alone, so each helper carries
+					// exactly one handler.
+					dCalendarEvents_SinkHelper.m_NewYearDelegate += value;
 					m_aEventSinkHelpers.Add(dCalendarEvents_SinkHelper);
 				}
 				finally
@@ -453,7 +433,7 @@ namespace MSACAL
 					int dwCookie;
 					m_ConnectionPoint.Advise(dCalendarEvents_SinkHelper, out dwCookie);
 					dCalendarEvents_SinkHelper.m_dwCookie = dwCookie;
-					dCalendarEvents_SinkHelper.m_NewMonthDelegate = (DCalendarEvents_NewMonthEventHandler)Delegate.Combine(dCalendarEvents_SinkHelper.m_NewMonthDelegate, value);
+					dCalendarEvents_SinkHelper.m_NewMonthDelegate += value;
 					m_aEventSinkHelpers.Add(dCalendarEvents_SinkHelper);
 				}
 				finally
@@ -505,7 +485,7 @@ namespace MSACAL
 					int dwCookie;
 					m_ConnectionPoint.Advise(dCalendarEvents_SinkHelper, out dwCookie);
 					dCalendarEvents_SinkHelper.m_dwCookie = dwCookie;
-					dCalendarEvents_SinkHelper.m_AfterUpdateDelegate = (DCalendarEvents_AfterUpdateEventHandler)Delegate.Combine(dCalendarEvents_SinkHelper.m_AfterUpdateDelegate, value);
+					dCalendarEvents_SinkHelper.m_AfterUpdateDelegate += value;
 					m_aEventSinkHelpers.Add(dCalendarEvents_SinkHelper);
 				}
 				finally
@@ -557,7 +537,7 @@ namespace MSACAL
 					int dwCookie;
 					m_ConnectionPoint.Advise(dCalendarEvents_SinkHelper, out dwCookie);
 					dCalendarEvents_SinkHelper.m_dwCookie = dwCookie;
-					dCalendarEvents_SinkHelper.m_BeforeUpdateDelegate = (DCalendarEvents_BeforeUpdateEventHandler)Delegate.Combine(dCalendarEvents_SinkHelper.m_BeforeUpdateDelegate, value);
+					dCalendarEvents_SinkHelper.m_BeforeUpdateDelegate += value;
 					m_aEventSinkHelpers.Add(dCalendarEvents_SinkHelper);
 				}
 				finally
@@ -609,7 +589,7 @@ namespace MSACAL
 					int dwCookie;
 					m_ConnectionPoint.Advise(dCalendarEvents_SinkHelper, out dwCookie);
 					dCalendarEvents_SinkHelper.m_dwCookie = dwCookie;
-					dCalendarEvents_SinkHelper.m_KeyUpDelegate = (DCalendarEvents_KeyUpEventHandler)Delegate.Combine(dCalendarEvents_SinkHelper.m_KeyUpDelegate, value);
+					dCalendarEvents_SinkHelper.m_KeyUpDelegate += value;
 					m_aEventSinkHelpers.Add(dCalendarEvents_SinkHelper);
 				}
 				finally
@@ -661,7 +641,7 @@ namespace MSACAL
 					int dwCookie;
 					m_ConnectionPoint.Advise(dCalendarEvents_SinkHelper, out dwCookie);
 					dCalendarEvents_SinkHelper.m_dwCookie = dwCookie;
-					dCalendarEvents_SinkHelper.m_KeyPressDelegate = (DCalendarEvents_KeyPressEventHandler)Delegate.Combine(dCalendarEvents_SinkHelper.m_KeyPressDelegate, value);
+					dCalendarEvents_SinkHelper.m_KeyPressDelegate += value;
 					m_aEventSinkHelpers.Add(dCalendarEvents_SinkHelper);
 				}
 				finally
@@ -713,7 +693,7 @@ namespace MSACAL
 					int dwCookie;
 					m_ConnectionPoint.Advise(dCalendarEvents_SinkHelper, out dwCookie);
 					dCalendarEvents_SinkHelper.m_dwCookie = dwCookie;
-					dCalendarEvents_SinkHelper.m_KeyDownDelegate = (DCalendarEvents_KeyDownEventHandler)Delegate.Combine(dCalendarEvents_SinkHelper.m_KeyDownDelegate, value);
+					dCalendarEvents_SinkHelper.m_KeyDownDelegate += value;
 					m_aEventSinkHelpers.Add(dCalendarEvents_SinkHelper);
 				}
 				finally
@@ -765,7 +745,7 @@ namespace MSACAL
 					int dwCookie;
 					m_ConnectionPoint.Advise(dCalendarEvents_SinkHelper, out dwCookie);
 					dCalendarEvents_SinkHelper.m_dwCookie = dwCookie;
-					dCalendarEvents_SinkHelper.m_DblClickDelegate = (DCalendarEvents_DblClickEventHandler)Delegate.Combine(dCalendarEvents_SinkHelper.m_DblClickDelegate, value);
+					dCalendarEvents_SinkHelper.m_DblClickDelegate += value;
 					m_aEventSinkHelpers.Add(dCalendarEvents_SinkHelper);
 				}
 				finally
@@ -818,7 +798,7 @@ namespace MSACAL
 					int dwCookie;
 					m_ConnectionPoint.Advise(dCalendarEvents_SinkHelper, out dwCookie);
 					dCalendarEvents_SinkHelper.m_dwCookie = dwCookie;
-					dCalendarEvents_SinkHelper.m_ClickDelegate = (DCalendarEvents_ClickEventHandler)Delegate.Combine(dCalendarEvents_SinkHelper.m_ClickDelegate, value);
+					dCalendarEvents_SinkHelper.m_ClickDelegate += value;
 					m_aEventSinkHelpers.Add(dCalendarEvents_SinkHelper);
 				}
 				finally
