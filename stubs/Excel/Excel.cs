@@ -212,7 +212,7 @@ namespace Excel
             }
             if (s == null)
             {
-                Values[key] = value is IConvertible && !(value is bool) && !(value is DateTime) ? (object)Convert.ToDouble(value, CultureInfo.InvariantCulture) : value;
+                Values[key] = value is IConvertible && !(value is bool) && !(value is DateTime) ? Convert.ToDouble(value, CultureInfo.InvariantCulture) : value;
                 return;
             }
             Match t = Regex.Match(s.Trim(), "^([0-9]+):([0-5][0-9])(?::([0-5][0-9]))?$");
